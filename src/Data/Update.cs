@@ -1,0 +1,11 @@
+namespace IxviLix.Data
+{
+	/// <summary>
+	/// Per-frame data handed to every Update call.
+	/// </summary>
+	public class Update
+	{
+		public float Delta;
+		public InputMngr Input;
+	}
+}
