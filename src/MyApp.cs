@@ -105,9 +105,9 @@ namespace IxviLix
         {
             Data.Update appUpdateData = new Data.Update();
             appUpdateData.Delta = gameTime.ElapsedGameTime.Milliseconds;
-            // Frames over 30 ms of real time get zero delta, so a stall does not jump gameplay
+            // Frames over 30 ms of game time get zero delta, so a stall does not jump gameplay
             // forward. Milliseconds is the 0 to 999 part of the TimeSpan, not its total.
-            if (gameTime.ElapsedRealTime.Milliseconds > 30)
+            if (gameTime.ElapsedGameTime.Milliseconds > 30)
             {
                 appUpdateData.Delta = 0;
             }
@@ -139,9 +139,7 @@ namespace IxviLix
         {
             GraphicsDevice.Clear(Color.Black);
             // Point filtering keeps the low-resolution pixels sharp when they are scaled up.
-            gfx.Dev.SamplerStates[0].MagFilter = TextureFilter.Point;
-            gfx.Dev.SamplerStates[0].MinFilter = TextureFilter.Point;
-            gfx.Dev.SamplerStates[0].MipFilter = TextureFilter.Point;
+            gfx.CurrentSprites.Sampler = SamplerState.PointClamp;
             stateMngr.Render(gfx);
             // Polygons are drawn after the sprites of the same frame.
             stateMngr.RenderPolys(gfx);

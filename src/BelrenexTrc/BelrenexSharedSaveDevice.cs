@@ -1,7 +1,6 @@
 using EasyStorage;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.GamerServices;
-using Microsoft.Xna.Framework.Storage;
 
 namespace IxviLix.BelrenexTrc
 {

@@ -1,21 +1,14 @@
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using IxviLix.Gfx;
-using IxviLix.Drawable;
-using IxviLix.Input;
 using IxviLix.Menu;
-using IxviLix.Drawable.Actors;
-using IxviLix.World;
-using IxviLix.Inventory;
 using Microsoft.Xna.Framework.Graphics;
-using IxviLix.Conversations;
-using IxviLix.Currency;
 
 namespace IxviLix.Cutscenes
 {
 	public class Constructor
 	{
-		public static void Do(Data gfx, Assets assets, CharacterMessage charMsg,
+		public static void Do(Gfx.Data gfx, Assets assets, CharacterMessage charMsg,
 			Dictionary<string, string[]> cutscenes)
 		{
 			// The indexer overwrites any existing "intro" entry instead of throwing. Steps run in

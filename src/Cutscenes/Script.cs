@@ -1,5 +1,3 @@
-using System.Runtime.Remoting.Contexts;
-
 namespace IxviLix.Cutscenes
 {
     /// <summary>

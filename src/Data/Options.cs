@@ -3,7 +3,7 @@ using System.Linq;
 using System.IO;
 using IxviLix.Menu.Control;
 using IxviLix.Gfx;
-using IxviLix.BelrenexGame.Data;
+using Audio = IxviLix.BelrenexGame.Data.Audio;
 
 namespace IxviLix.Data
 {

@@ -10,7 +10,7 @@ using IxviLix.Gfx;
 using IxviLix.Gfx.Objects;
 using IxviLix.Data;
 using IxviLix.Utils;
-using IxviLix.BelrenexGame.Data;
+using Audio = IxviLix.BelrenexGame.Data.Audio;
 using Storage = EasyStorage;
 
 namespace IxviLix.Engine
@@ -21,7 +21,7 @@ namespace IxviLix.Engine
 	public class BaseApp : Game
 	{
 		protected GraphicsDeviceManager graphics;
-		protected Data gfx;
+		protected Gfx.Data gfx;
 		private Assets assets;
 		protected TargetMain targetMain;
 		protected Target target;
@@ -29,6 +29,8 @@ namespace IxviLix.Engine
 		public float rot = 0f;
 		public Audio Audio;
 		protected InputMngr input = new InputMngr();
+		// Set by the "-editor" switch: PlayingGame then runs the level editor.
+		public static bool IsEditor;
 
 		private Test_3d test;
 		BloomComponent bloom;
@@ -36,6 +38,7 @@ namespace IxviLix.Engine
 		public BaseApp(string[] args)
 		{
 			bool fullscreen = args.Contains("-f");
+			IsEditor = args.Contains("-editor");
 
 			graphics = new GraphicsDeviceManager(this);
 			graphics.PreparingDeviceSettings += onPreparingGraphicsDevice;
@@ -53,6 +56,8 @@ namespace IxviLix.Engine
 
 		void onPreparingGraphicsDevice(object sender, PreparingDeviceSettingsEventArgs e)
 		{
+			// The back buffer keeps the finished frame for the chameleon pass drawn over it.
+			e.GraphicsDeviceInformation.PresentationParameters.RenderTargetUsage = RenderTargetUsage.PreserveContents;
 		}
 
 		protected virtual void SetMainBufferData(GraphicsDeviceManager graphics, bool isFullScreen)
@@ -79,7 +84,7 @@ namespace IxviLix.Engine
 		/// </summary>
 		protected override void LoadContent()
 		{
-			gfx = new Data(GraphicsDevice, Content);
+			gfx = new Gfx.Data(GraphicsDevice, Content);
 			assets = new Assets(Content);
 
 			assets.LoadFont("debug", "fonts/debug_large");
@@ -106,7 +111,7 @@ namespace IxviLix.Engine
 			texWhite = assets.Tex("white");
 		}
 
-		protected virtual void LoadContent(Data gfx, Assets assets)
+		protected virtual void LoadContent(Gfx.Data gfx, Assets assets)
 		{
 		}
 
@@ -184,9 +189,7 @@ namespace IxviLix.Engine
 			// filtered by the sampler's current state.
 			if ((options.Bools["smooth_pixels"] == false))
 			{
-				GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-				GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;                
-				GraphicsDevice.SamplerStates[0].MipFilter = TextureFilter.Point;
+				targetMain.Sprites.Sampler = SamplerState.PointClamp;
 			}
 
 			// The 3D view draws the small image itself and skips the 2D scaling below.
@@ -202,9 +205,7 @@ namespace IxviLix.Engine
 
 			// Plain alpha blending for the scaled image; the tint pass later changes these states,
 			// so they are set again each frame.
-			gfx.Dev.RenderState.SeparateAlphaBlendEnabled = false;
-			gfx.Dev.RenderState.SourceBlend = Blend.SourceAlpha;
-			gfx.Dev.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+			targetMain.Sprites.Blend = BlendState.NonPremultiplied;
 
 			if ((targetMain.Rectangle.Equals(target.Rectangle) == true))
 			{
@@ -280,6 +281,7 @@ namespace IxviLix.Engine
 
 		private Color chameleonColour;
 		private int chameleonHue;
+		private static readonly BlendState multiply = new BlendState { ColorSourceBlend = Blend.DestinationColor, ColorDestinationBlend = Blend.Zero };
 
 		/// <summary>
 		/// Tints the whole screen with the current rainbow colour.
@@ -291,10 +293,7 @@ namespace IxviLix.Engine
 			targetMain.Sprites.Use(true);
 			// Source times destination colour, with the destination factor at zero, multiplies
 			// every screen pixel by the tint colour.
-			gfx.Dev.RenderState.AlphaBlendEnable = true;
-			gfx.Dev.RenderState.SeparateAlphaBlendEnabled = false;
-			gfx.Dev.RenderState.SourceBlend = Blend.DestinationColor;			
-			gfx.Dev.RenderState.DestinationBlend = Blend.Zero;
+			targetMain.Sprites.Blend = multiply;
 
 			targetMain.Sprites.Batch.Draw(texWhite, targetMain.Rectangle, chameleonColour);
 			targetMain.Sprites.Use(false);

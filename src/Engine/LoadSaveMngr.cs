@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 
 using EasyStorage;
-using EasyStorage.Components;
 
 using IxviLix.BelrenexTrc;
 using IxviLix.Gameplay;

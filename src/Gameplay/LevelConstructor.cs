@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Media;
 using IxviLix.Engine;
 using IxviLix.Plans;
 using IxviLix.Plans.Exports;
-using IxviLix.Entities.Constructs;
 using IxviLix.Gfx;
 using Audio = IxviLix.BelrenexGame.Data.Audio;
 

@@ -255,9 +255,7 @@ namespace IxviLix.Gamestates
 			{
 				// Linear filtering smooths the low-resolution scenery when it is later stretched
 				// over the cylinder.
-				gfx.Dev.SamplerStates[0].MagFilter = TextureFilter.Linear;
-				gfx.Dev.SamplerStates[0].MinFilter = TextureFilter.Linear;
-				gfx.Dev.SamplerStates[0].MipFilter = TextureFilter.Linear;
+				gfx.Dev.SamplerStates[0] = SamplerState.LinearClamp;
 
 				// The horizon is drawn first so the level scenery sits in front of it.
 				bgTarget.SetAsRenderTarget(true);
@@ -283,9 +281,7 @@ namespace IxviLix.Gamestates
 				gfx.CurrentSprites.Use(false);
 				bgCylinder.Draw(bgTarget.Texture, true);
 
-				gfx.Dev.RenderState.SeparateAlphaBlendEnabled = false;
-				gfx.Dev.RenderState.SourceBlend = Blend.SourceAlpha;
-				gfx.Dev.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+				sprites.Blend = BlendState.NonPremultiplied;
 				sprites.Use(true);
 
 				// Black at alpha 128 darkens the edges at half strength beneath the menus.

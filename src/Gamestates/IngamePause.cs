@@ -5,7 +5,7 @@ using IxviLix.Menu.Control;
 using IxviLix.Utils;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using IxviLix.BelrenexGame.Data;
+using Audio = IxviLix.BelrenexGame.Data.Audio;
 
 namespace IxviLix.Gamestates
 {
@@ -292,11 +292,9 @@ namespace IxviLix.Gamestates
             if (!IsActive) return;
 
             // Plain alpha blending for the vignette tint.
-            gfx.Dev.RenderState.SeparateAlphaBlendEnabled = false;
-            gfx.Dev.RenderState.SourceBlend = Blend.SourceAlpha;
-            gfx.Dev.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+            gfx.CurrentSprites.Blend = BlendState.NonPremultiplied;
 
-            Color color = new Color(0xff, 0xff,0xff, (byte)alpha);
+            Color color = new Color((byte)0xff, (byte)0xff,(byte)0xff, (byte)alpha);
 
             Spr.Do(gfx, assets.Tex("effects/vignette2"), 0, 0, color);
 

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
-using IxviLix.BelrenexGame.Data;
+using Audio = IxviLix.BelrenexGame.Data.Audio;
 using IxviLix.Data;
 using IxviLix.Gameplay;
 using IxviLix.Gfx;
@@ -139,6 +139,8 @@ namespace IxviLix.Gamestates
             osd = new Osd(gfx, assets);
             cutsceneMngr = new CutsceneMngr(gfx, assets, charMsg);
             tutorial = new Tutorial(gfx, assets, charMsg);
+            if (BaseApp.IsEditor)
+                debug_editor = new Editor(gfx, assets);
         }
 
         /// <summary>
@@ -472,14 +474,14 @@ namespace IxviLix.Gamestates
         {
             audio.PlaySfx("game_flag");
 
-            // The checkpoint counts only when every river's kitten is Waiting, so all rivers
-            // advance together.
+            // The checkpoint counts only when every river's kitten is still Playing, so all
+            // rivers advance together.
             if (debug_editor == null || isDebug)
             {
                 bool allWatered = true;
                 foreach (River river in currentLevel.Rivers)
                 {
-                    if (river.KittenState != River.KittenStates.Waiting)
+                    if (river.KittenState != Kitten.States.Playing)
                     {
                         allWatered = false;
                     }
@@ -500,13 +502,13 @@ namespace IxviLix.Gamestates
             audio.PlaySfx("boat_horn");
 
             // As with checkpoints, the pre-completion step applies only once every kitten is
-            // Waiting.
+            // still Playing.
             if (debug_editor == null)
             {
                 bool allWatered = true;
                 foreach (River river in currentLevel.Rivers)
                 {
-                    if (river.KittenState != River.KittenStates.Waiting)
+                    if (river.KittenState != Kitten.States.Playing)
                     {
                         allWatered = false;
                     }

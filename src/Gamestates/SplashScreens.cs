@@ -140,7 +140,7 @@ namespace IxviLix.Gamestates
 			if (IsActive && screenAlpha != 0)
 			{
 				// Drawn last so the black fade sits over everything, curtains included.
-				Color col = new Color(0, 0, 0, (byte)(screenAlpha * 255));
+				Color col = new Color((byte)0, (byte)0, (byte)0, (byte)(screenAlpha * 255));
 				Spr.Do(gfx, tex, 0, 0, col, 480, 270);
 			}
 		}

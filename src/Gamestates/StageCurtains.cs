@@ -3,6 +3,7 @@ using Microsoft.Xna.Framework.Graphics;
 using IxviLix.Data;
 using IxviLix.Gfx;
 using IxviLix.Utils;
+using Mesh = IxviLix.Gfx.Mesh;
 
 namespace IxviLix.Gamestates
 {
@@ -135,9 +136,7 @@ namespace IxviLix.Gamestates
 				return;
 			}
 
-			gfx.Dev.RenderState.AlphaBlendEnable = true;
-			gfx.Dev.RenderState.SourceBlend = Blend.SourceAlpha;
-			gfx.Dev.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+			gfx.CurrentSprites.Blend = BlendState.NonPremultiplied;
 
 			Point topRailStart = new Point(0, -texTopRail.Height);
 			Point topRailEnd = new Point(0, 0);

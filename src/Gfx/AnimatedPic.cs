@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 using IxviLix.Data;
 
 namespace IxviLix.Gfx {
@@ -99,9 +98,9 @@ namespace IxviLix.Gfx {
 				// time 1, 128 + 127 still fits a byte.
 				byte shadowCol = (byte)(128 * time);
 
-				gfx.CurrentSprites.Batch.Draw(Tex, ShadowPos + GeneralOffset, new Color(0,0,0,shadowCol));
+				gfx.CurrentSprites.Batch.Draw(Tex, ShadowPos + GeneralOffset, new Color((byte)0,(byte)0,(byte)0,shadowCol));
 				byte sourceCol = (byte)(shadowCol + 127);
-				gfx.CurrentSprites.Batch.Draw(Tex, CalcedPos + GeneralOffset, new Color(sourceCol,sourceCol,sourceCol,255));
+				gfx.CurrentSprites.Batch.Draw(Tex, CalcedPos + GeneralOffset, new Color(sourceCol,sourceCol,sourceCol,(byte)255));
 			}
 		}
 	}

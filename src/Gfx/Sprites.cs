@@ -13,6 +13,16 @@ namespace IxviLix.Gfx
         private Data gfx;
 
         private int refCount;
+        private BlendState blend = BlendState.NonPremultiplied;
+        private SamplerState sampler = SamplerState.LinearClamp;
+
+        /// <summary>
+        /// The blend and sampler states Begin passes to the batch. Setting one while the batch is
+        /// begun flushes it, so the state holds for the sprites drawn after it; the batch's end puts
+        /// both back to plain alpha blending and linear filtering, on the device too.
+        /// </summary>
+        public BlendState Blend { set { blend = value; if (refCount > 0) Flush(); } }
+        public SamplerState Sampler { set { sampler = value; if (refCount > 0) Flush(); } }
 
         public Sprites(Data gfx)
         {
@@ -27,7 +37,7 @@ namespace IxviLix.Gfx
                 if(refCount == 0)
                 {
                     gfx.CurrentSprites = this;
-                    Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+                    Batch.Begin(SpriteSortMode.Deferred, blend, sampler);
                 }
                 refCount++;
             }
@@ -38,6 +48,8 @@ namespace IxviLix.Gfx
                 {                    
                     gfx.CurrentSprites = null;
                     Batch.End();
+                    gfx.Dev.BlendState = blend = BlendState.NonPremultiplied;
+                    gfx.Dev.SamplerStates[0] = sampler = SamplerState.LinearClamp;
                 }
             }
         }
@@ -49,7 +61,7 @@ namespace IxviLix.Gfx
         public void Flush()
         {
             Batch.End();
-            Batch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
+            Batch.Begin(SpriteSortMode.Deferred, blend, sampler);
         }
 
         public void DrawScaled(Texture2D tex, int x, int y, int scale, Color color)

@@ -1,3 +1,4 @@
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 
@@ -7,7 +8,7 @@ namespace IxviLix.Gfx
     {
         public Texture2D Texture
         {
-            get { return render.GetTexture(); }
+            get { return render; }
         }
 
 		public Sprites Sprites;
@@ -17,8 +18,6 @@ namespace IxviLix.Gfx
 		public Vector2 Size = Vector2.Zero;
 
 		protected RenderTarget2D render;
-		protected DepthStencilBuffer depth;
-        protected DepthStencilBuffer oldDepth;
 		protected Data gfx;
 
         protected Target(Data gfx, bool hasDepth)
@@ -40,44 +39,20 @@ namespace IxviLix.Gfx
 			Size.X = width;
 			Size.Y = height;
 
-			render = new RenderTarget2D(gfx.Dev, width, height, 1, SurfaceFormat.Color);
-
-			if (hasDepth)
-			{
-				depth = new DepthStencilBuffer(gfx.Dev, width, height, DepthFormat.Depth24Stencil8);
-			}
+			render = new RenderTarget2D(gfx.Dev, width, height, false, SurfaceFormat.Color, hasDepth ? DepthFormat.Depth24Stencil8 : DepthFormat.None);
 		}
 
 		public void SetAsRenderTarget(bool set)
 		{
 			if (set)
 			{
-				// Stores the device's current depth buffer so it can be put back when this target
-				// is released; calls should be paired as set, then unset.
+				// Depth is part of the target; calls should be paired as set, then unset.
 				gfx.CurrentTarget = this;
-				gfx.Dev.SetRenderTarget(0, render);
-
-				oldDepth = gfx.Dev.DepthStencilBuffer;
-				if (hasDepth)
-				{
-					gfx.Dev.DepthStencilBuffer = depth;
-				}
-				else
-				{
-					// A target without depth gets no depth buffer bound while it is active.
-					gfx.Dev.DepthStencilBuffer = null;
-				}
+				gfx.Dev.SetRenderTarget(render);
 			}
 			else
 			{
-				gfx.Dev.SetRenderTarget(0, null);
-
-				// Restores the depth buffer that was saved when this target was set.
-				gfx.Dev.DepthStencilBuffer = oldDepth;
-				if (hasDepth)
-				{
-					oldDepth = null;
-				}
+				gfx.Dev.SetRenderTarget(null);
 				gfx.CurrentTarget = null;
 			}
 		}
@@ -89,8 +64,7 @@ namespace IxviLix.Gfx
 		{
 			// The main target wraps whatever render target the device currently has in slot 0, and
 			// takes its size from the back buffer.
-			render = (RenderTarget2D)gfx.Dev.GetRenderTarget(0);
-			depth = hasDepth ? gfx.Dev.DepthStencilBuffer : null;
+			render = (RenderTarget2D)gfx.Dev.GetRenderTargets().FirstOrDefault().RenderTarget;
 
 			Rectangle.Width = gfx.Pp.BackBufferWidth;
 			Rectangle.Height = gfx.Pp.BackBufferHeight;

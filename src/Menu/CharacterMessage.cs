@@ -260,7 +260,7 @@ namespace IxviLix.Menu
 
 			byte alpha = (byte)((bubbleAlpha > 255) ? 255 : bubbleAlpha);
 
-			Color col = new Color(255, 255, 255, alpha);
+			Color col = new Color((byte)255, (byte)255, (byte)255, alpha);
 
 			animChar.Render(gfx);
 
@@ -276,9 +276,9 @@ namespace IxviLix.Menu
 				col);
 			gfx.CurrentSprites.Batch.Draw(bubbleTex[2], new Vector2(bubbleTargetWidth - bubbleTex[2].Width + xOffset, 196 + yOffset), col);
 
-			textWindow.Render(gfx, new Color(0, 0, 0, (byte)textAlpha));
+			textWindow.Render(gfx, new Color((byte)0, (byte)0, (byte)0, (byte)textAlpha));
 
-			Spr.Do(gfx, assets.Tex("icon/button_a"), 380 + xOffset, 210 + 14 + yOffset, new Color(255, 255, 255, (byte)buttonAlpha));
+			Spr.Do(gfx, assets.Tex("icon/button_a"), 380 + xOffset, 210 + 14 + yOffset, new Color((byte)255, (byte)255, (byte)255, (byte)buttonAlpha));
 		}
 	}
 }

@@ -1,5 +1,4 @@
 using System.Xml.Serialization;
-using Predicates;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using IxviLix.Data;
@@ -31,6 +30,15 @@ namespace IxviLix.Menu
         public DialogMngr DialogMngr;
 
         public int UsesAnims;
+        /// <summary>
+        /// Values for UsesAnims: DialogMngr.AnimsShow draws the mascot alone for 1, and the mascot
+        /// with the three kittens for 2.
+        /// </summary>
+        public static class AnimTypes
+        {
+            public const int Character = 1;
+            public const int Title = 2;
+        }
         public bool RenderAnimsEarly;
         public Dictionary<string, Control.Base> Controls = new Dictionary<string, Control.Base>();
 

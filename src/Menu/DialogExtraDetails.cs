@@ -55,13 +55,13 @@ namespace IxviLix.Menu
                 else
                 {
                     // ShowExtraDetails(false) is called only while the panel is Shown. Waiting for
-                    // Fade means the swap happens once the hide has started.
+                    // Hidden means the swap happens once the hide has been done.
                     if (currentlyShowing.ExtraDetailsState == IconExtraDetails.ExtraDetailsStates.Shown)
                     {
                         currentlyShowing.ShowExtraDetails(false);
                     }
 
-                    if (currentlyShowing.ExtraDetailsState == IconExtraDetails.ExtraDetailsStates.Fade)
+                    if (currentlyShowing.ExtraDetailsState == IconExtraDetails.ExtraDetailsStates.Hidden)
                     {
                         if (nextToShow != null)
                         {

@@ -4,9 +4,8 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using IxviLix.Data;
 using IxviLix.Gfx;
-using IxviLix.Menu.Draws;
 using IxviLix.Utils;
-using IxviLix.BelrenexGame.Data;
+using Audio = IxviLix.BelrenexGame.Data.Audio;
 using IxviLix.BelrenexTrc;
 using IxviLix.Gameplay;
 
@@ -45,6 +44,8 @@ namespace IxviLix.Menu
 		public Audio Audio;
 
 		Target target;
+		static readonly BlendState separateAlpha = new BlendState { ColorSourceBlend = Blend.SourceAlpha, ColorDestinationBlend = Blend.InverseSourceAlpha,
+			AlphaSourceBlend = Blend.One, AlphaDestinationBlend = Blend.InverseSourceAlpha };
 		DialogBase currentDialog;
 		DialogBase nextDialog;
 		bool nextDialogIsForwards;
@@ -153,18 +154,12 @@ namespace IxviLix.Menu
 		{
 			target.SetAsRenderTarget(true);
 			target.Sprites.Use(true);
-			gfx.Dev.Clear(Color.TransparentBlack);
+			gfx.Dev.Clear(Color.Transparent);
 			// Separate alpha blending keeps the render target's alpha coverage right, so the
 			// texture can later be drawn with premultiplied One / InverseSourceAlpha blending.
-			gfx.Dev.RenderState.SeparateAlphaBlendEnabled = true;
-			gfx.Dev.RenderState.SourceBlend = Blend.SourceAlpha;
-			gfx.Dev.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
-			gfx.Dev.RenderState.AlphaSourceBlend = Blend.One;
-			gfx.Dev.RenderState.AlphaDestinationBlend = Blend.InverseSourceAlpha;
+			target.Sprites.Blend = separateAlpha;
 			currentDialog.Render(gfx);
-			gfx.Dev.RenderState.SeparateAlphaBlendEnabled = false;
-			gfx.Dev.RenderState.SourceBlend = Blend.SourceAlpha;
-			gfx.Dev.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+			target.Sprites.Blend = BlendState.NonPremultiplied;
 			target.Sprites.Use(false);
 			target.SetAsRenderTarget(false);
 		}
@@ -173,16 +168,14 @@ namespace IxviLix.Menu
 		{
 			if (renderAnimsEarly) {
 				gfx.CurrentSprites.Flush();
-				gfx.Dev.RenderState.SourceBlend = Blend.SourceAlpha;
-				gfx.Dev.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+				gfx.CurrentSprites.Blend = BlendState.NonPremultiplied;
 				RenderAnims(gfx);
 			}
 			
 			gfx.CurrentSprites.Flush();
 			// Target contents are premultiplied by RenderEarly's blend setup, so source blend is
 			// One here.
-			gfx.Dev.RenderState.SourceBlend = Blend.One;
-			gfx.Dev.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+			gfx.CurrentSprites.Blend = BlendState.AlphaBlend;
 			float maxRot = MathHelper.ToRadians(90);
 
 			// Page swing offset: 0 when effectTimer equals effectMax (fully open), -480 at 0; with
@@ -210,8 +203,7 @@ namespace IxviLix.Menu
 
 			if (!renderAnimsEarly) {
 				gfx.CurrentSprites.Flush();
-				gfx.Dev.RenderState.SourceBlend = Blend.SourceAlpha;
-				gfx.Dev.RenderState.DestinationBlend = Blend.InverseSourceAlpha;
+				gfx.CurrentSprites.Blend = BlendState.NonPremultiplied;
 				RenderAnims(gfx);
 			}
 		}

@@ -171,7 +171,7 @@ namespace IxviLix.Menu
                         // Every second cog is offset by 19 degrees and turned the other way
                         // (thisRot flips sign) so neighbours look meshed.
                         float rotAdjust = firstCog ? 0.0f : (float)Microsoft.Xna.Framework.MathHelper.ToRadians(19);
-                        IxviLix.Utils.Spr.Do(gfx, tex, x, y, Microsoft.Xna.Framework.Graphics.Color.White, thisRot + rotAdjust);
+                        IxviLix.Utils.Spr.Do(gfx, tex, x, y, Microsoft.Xna.Framework.Color.White, thisRot + rotAdjust);
                         thisRot = -thisRot;
                         x += toTargetCogX;
                         firstCog = !firstCog;

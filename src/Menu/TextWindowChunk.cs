@@ -55,13 +55,13 @@ namespace IxviLix.Menu
             // Unknown tags get the same colour as "ori".
             switch(Debug_string)
             {
-                case "ori": Color = Color.TransparentBlack; break;
+                case "ori": Color = Color.Transparent; break;
                 case "red": Color = Color.Red; break;
                 case "blu": Color = Color.Blue; break;
                 case "gre": Color = Color.DarkGreen; break;
                 case "yel": Color = new Color(128,128,0); break;
 
-                default: Color = Color.TransparentBlack; break;
+                default: Color = Color.Transparent; break;
             }
         }
     }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using IxviLix.BelrenexGame.Data;
@@ -6,21 +7,20 @@ namespace IxviLix.BelrenexGame.Gfx
 {
 	public class RenderTarget
 	{
-		public Texture2D Texture { get { return render.GetTexture(); } }
+		public Texture2D Texture { get { return render; } }
 		public Rectangle Rectangle = Rectangle.Empty;
 		public Point Size = Point.Zero;
 		
 		GraphicsDevice gfxDev;
 		bool hasDepth;
 		RenderTarget2D render, oldRender;
-		protected DepthStencilBuffer depth,oldDepth;
 		
 		public RenderTarget(Init init,Point size,bool hasDepth)
 		{
 			gfxDev=init.GfxDev;
 			this.hasDepth=hasDepth;
 			this.Size=size;
-			render = new RenderTarget2D(gfxDev,size.X,size.Y,1,SurfaceFormat.Color);
+			render = new RenderTarget2D(gfxDev,size.X,size.Y,false,SurfaceFormat.Color,hasDepth ? DepthFormat.Depth24Stencil8 : DepthFormat.None,0,RenderTargetUsage.PreserveContents);
 		}
 		
 		/// <summary>
@@ -31,20 +31,16 @@ namespace IxviLix.BelrenexGame.Gfx
 		{
 			if(isCurrent)
 			{
-				oldRender = gfxDev.GetRenderTarget(0) as RenderTarget2D;
-				oldDepth = gfxDev.DepthStencilBuffer;
+				oldRender = gfxDev.GetRenderTargets().FirstOrDefault().RenderTarget as RenderTarget2D;
 				
-				gfxDev.SetRenderTarget(0,render);
-				gfxDev.DepthStencilBuffer=hasDepth ? depth : null;
+				gfxDev.SetRenderTarget(render);
 			}
 			else
 			{
 				// Restores whatever was bound before, which may be null, meaning the back buffer.
-				gfxDev.SetRenderTarget(0,oldRender);
-				gfxDev.DepthStencilBuffer=oldDepth;
+				gfxDev.SetRenderTarget(oldRender);
 				
 				oldRender = null;
-				oldDepth=null;
 			}
 		}
 		

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Microsoft.Xna.Framework.Storage;
 using Microsoft.Xna.Framework.Input;
 using IxviLix.BelrenexGame.Data;
 using BelrenexGfx = IxviLix.BelrenexGame.Gfx;

@@ -7,16 +7,18 @@ namespace IxviLix.BelrenexGame.Helper
 	{
 		
 		/// <summary>
-		/// SaveState puts the device state back after End, so sprite drawing leaves other rendering
-		/// settings unchanged.
+		/// The batch sets its own device states at Begin, so the blend and sampler wanted for the
+		/// sprites are handed to it.
 		/// </summary>
-		public static void Begin(SpriteBatch sprites)
+		public static void Begin(SpriteBatch sprites, SamplerState sampler = null)
 		{
-			sprites.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.SaveState);
-			// Alpha is left out of the write mask, so sprites change only the target's colour
-			// channels and keep its alpha.
-			sprites.GraphicsDevice.RenderState.ColorWriteChannels = ColorWriteChannels.Red | ColorWriteChannels.Green | ColorWriteChannels.Blue;
+			sprites.Begin(SpriteSortMode.Deferred, colourOnly, sampler);
 		}
+		
+		// Alpha is left out of the write mask, so sprites change only the target's colour
+		// channels and keep its alpha.
+		static readonly BlendState colourOnly = new BlendState { ColorSourceBlend = Blend.SourceAlpha, ColorDestinationBlend = Blend.InverseSourceAlpha,
+			ColorWriteChannels = ColorWriteChannels.Red | ColorWriteChannels.Green | ColorWriteChannels.Blue };
 		
 		public static void End(SpriteBatch sprites)
 		{

@@ -70,7 +70,8 @@ namespace IxviLix.BelrenexGame.Mngr {
 			// The game renders into its own targets first. The screen is cleared only afterwards
 			// and then gets the final target.
 			GraphicsDevice.Clear(Color.Black);
-			Sprites.Begin(render.Sprites);
+			// Point filtering keeps the upscaled pixels hard-edged.
+			Sprites.Begin(render.Sprites, SamplerState.PointClamp);
 
 			Point dislocateVector = Point.Zero;
 			// Each axis gets a new offset in [-shakeValue/2, shakeValue/2) every frame, e.g.
@@ -81,11 +82,6 @@ namespace IxviLix.BelrenexGame.Mngr {
 				dislocateVector.X = random.Next(shakeValue) - shakeValue/2;
 				dislocateVector.Y = random.Next(shakeValue) - shakeValue/2;
 			}
-			// Point filtering keeps the upscaled pixels hard-edged.
-			render.Sprites.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-			render.Sprites.GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
-			render.Sprites.GraphicsDevice.SamplerStates[0].MipFilter = TextureFilter.Point;
-
 			// Each ScaleDelta step shrinks the picture by 32x18 and offsets it by 16x9, so it
 			// stays centred at 16:9. For example, step 2 on 960x540 draws 896x504 at (32,18).
 			Sprites.ToXywh(render.Sprites, render.FinalRenderTarget.Texture,

@@ -30,7 +30,7 @@ namespace IxviLix.Gfx.Mesh
             {
                 trackers[idx] = new TextureTracker(gfx);
             }
-            vertexDeclaration = new VertexDeclaration(gfx.Dev, Vertex.PosTexCol2d.VertexElements);
+            vertexDeclaration = new VertexDeclaration(Vertex.PosTexCol2d.VertexElements);
             Vertices = new Vertex.PosTexCol2d[triMax * 3];
             texCount = 0;
             triCount = 0;
@@ -46,30 +46,20 @@ namespace IxviLix.Gfx.Mesh
         {
             if (triCount > 0)
             {
-                // The device's own declaration is put back afterwards so later drawing keeps its
-                // format.
-                var oldVertexDeclaration = gfx.Dev.VertexDeclaration;
-
-                // Set custom VertexDeclaration
-                gfx.Dev.VertexDeclaration = vertexDeclaration;
                 // Culling is off so triangles draw whatever their winding. AddRect's second
                 // triangle reuses vertices in reversed order.
-                gfx.Dev.RenderState.CullMode = CullMode.None;
+                gfx.Dev.RasterizerState = RasterizerState.CullNone;
 
                 for (int t = 0; t < texCount; t++)
                 {
-                    trackers[t].BasicEffect.Begin();
                     foreach (var pass in trackers[t].BasicEffect.CurrentTechnique.Passes)
                     {
-                        pass.Begin();
+                        pass.Apply();
                         // Each tracker draws only its own slice, starting TriStart * 3 vertices
                         // into the shared array.
-                        gfx.Dev.DrawUserPrimitives<Vertex.PosTexCol2d>(PrimitiveType.TriangleList, Vertices, trackers[t].TriStart * 3, trackers[t].TriCount);
-                        pass.End();
+                        gfx.Dev.DrawUserPrimitives<Vertex.PosTexCol2d>(PrimitiveType.TriangleList, Vertices, trackers[t].TriStart * 3, trackers[t].TriCount, vertexDeclaration);
                     }
-                    trackers[t].BasicEffect.End();
                 }
-                gfx.Dev.VertexDeclaration = oldVertexDeclaration;
                 triCount = 0;
                 texCount = 0;
             }

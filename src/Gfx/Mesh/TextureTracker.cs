@@ -14,7 +14,7 @@ namespace IxviLix.Gfx.Mesh /// contains temp mesh data, does NOT contain a textu
 
         public TextureTracker(Data gfx)
         {
-            BasicEffect = new BasicEffect(gfx.Dev, null);
+            BasicEffect = new BasicEffect(gfx.Dev);
             // Maps a 480x270 pixel space with y down to clip space: (0,0) becomes (-1,1) and
             // (480,270) becomes (1,-1).
             BasicEffect.Projection = Matrix.CreateTranslation(-240, -135, 0) * Matrix.CreateScale(1.0f / 240.0f, -1.0f / 135.0f, 1.0f);

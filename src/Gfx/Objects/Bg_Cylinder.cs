@@ -19,7 +19,6 @@ namespace IxviLix.Gfx.Objects {
 		private float rot;
 
 		private BasicEffect basicEffect;
-		private VertexDeclaration vertexDeclaration;
 
 		VertexPositionColorTexture[] pointList;
 		VertexBuffer vertexBuffer;
@@ -71,7 +70,7 @@ namespace IxviLix.Gfx.Objects {
 				pointList[i * 2] = new VertexPositionColorTexture(new Vector3(x, -vRange, z), C, new Vector2(1f - u, 1f));
 				pointList[i * 2 + 1] = new VertexPositionColorTexture(new Vector3(x, +vRange, z), C, new Vector2(1f - u, 0f));
 			}
-			vertexBuffer = new VertexBuffer(GraphicsDevice, VertexPositionColorTexture.SizeInBytes * pointList.Length,
+			vertexBuffer = new VertexBuffer(GraphicsDevice, VertexPositionColorTexture.VertexDeclaration, pointList.Length,
 																		BufferUsage.None);
 			vertexBuffer.SetData<VertexPositionColorTexture>(pointList);
 		}
@@ -89,28 +88,21 @@ namespace IxviLix.Gfx.Objects {
 		}
 
 		public void Draw(Texture2D texture, bool smooth) {
-			GraphicsDevice.VertexDeclaration = vertexDeclaration;
 			basicEffect.Texture = texture;
-			basicEffect.Begin();
 
 			foreach (EffectPass effectPass in basicEffect.CurrentTechnique.Passes) {
-				effectPass.Begin();
+				effectPass.Apply();
 
 				// Point filtering is forced only when smooth is false. Otherwise the current
 				// sampler state is left as it is.
 				if (!smooth) {
-					GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-					GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
-					GraphicsDevice.SamplerStates[0].MipFilter = TextureFilter.Point;
+					GraphicsDevice.SamplerStates[0] = SamplerState.PointClamp;
 				}
 
 				// Culling is off, so the strip shows whichever side faces the camera.
-				GraphicsDevice.RenderState.CullMode = CullMode.None;
+				GraphicsDevice.RasterizerState = RasterizerState.CullNone;
 				DrawTriangleList();
-				GraphicsDevice.RenderState.FillMode = FillMode.Solid;
-				effectPass.End();
 			}
-			basicEffect.End();
 		}
 
 		private void DrawTriangleList() {
@@ -119,8 +111,7 @@ namespace IxviLix.Gfx.Objects {
 		}
 
 		private void InitializeEffect() {
-			vertexDeclaration = new VertexDeclaration(GraphicsDevice, VertexPositionColorTexture.VertexElements);
-			basicEffect = new BasicEffect(GraphicsDevice, null);
+			basicEffect = new BasicEffect(GraphicsDevice);
 			basicEffect.VertexColorEnabled = true;
 			basicEffect.TextureEnabled = true;
 			worldMatrix = Matrix.CreateTranslation(0.0f, 0.0f, 10.5f);

@@ -21,7 +21,6 @@ namespace IxviLix.Gfx.Objects
         private Matrix worldMatrix, viewMatrix, projectionMatrix;
         private float rot;
         private BasicEffect basicEffect;
-        private VertexDeclaration vertexDeclaration;
         private VertexPositionColorTexture[] pointList;
         private VertexBuffer vertexBuffer;
         private short[] triangleListIndices;
@@ -73,7 +72,7 @@ namespace IxviLix.Gfx.Objects
                 pointList[i+1] = new VertexPositionColorTexture(new Vector3(w, (h - y), x), color, new Vector2(1, v));
             }
 
-            vertexBuffer = new VertexBuffer(GraphicsDevice, VertexPositionColorTexture.SizeInBytes * pointList.Length, BufferUsage.None);
+            vertexBuffer = new VertexBuffer(GraphicsDevice, VertexPositionColorTexture.VertexDeclaration, pointList.Length, BufferUsage.None);
             vertexBuffer.SetData<VertexPositionColorTexture>(pointList);
         }
 
@@ -92,29 +91,21 @@ namespace IxviLix.Gfx.Objects
 
         public void Draw(Texture2D texture, bool smooth)
         {
-            GraphicsDevice.VertexDeclaration = vertexDeclaration;
-
             basicEffect.Texture = texture;
 
-            basicEffect.Begin();
             foreach (EffectPass pass in basicEffect.CurrentTechnique.Passes)
             {
-                pass.Begin();
+                pass.Apply();
                 // Filters are only ever forced to Point. When smooth is true, whatever filters the
                 // device already has stay in place.
                 if(!smooth)
                 {
-                    GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Point;
-                    GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Point;
-                    GraphicsDevice.SamplerStates[0].MipFilter = TextureFilter.Point;
+                    GraphicsDevice.SamplerStates[0] = SamplerState.PointClamp;
                 }
                 // Culling is off so the strip stays visible from both sides as it swings.
-                GraphicsDevice.RenderState.CullMode = CullMode.None;
+                GraphicsDevice.RasterizerState = RasterizerState.CullNone;
                 DrawTriangleList();
-                GraphicsDevice.RenderState.FillMode = FillMode.Solid;
-                pass.End();
             }
-            basicEffect.End();
 
         }
 
@@ -126,9 +117,7 @@ namespace IxviLix.Gfx.Objects
 
         private void InitializeEffect()
         {
-            vertexDeclaration = new VertexDeclaration(GraphicsDevice, VertexPositionColorTexture.VertexElements);
-
-            basicEffect = new BasicEffect(GraphicsDevice, null);
+            basicEffect = new BasicEffect(GraphicsDevice);
 
             basicEffect.VertexColorEnabled = true;
             basicEffect.TextureEnabled = true;

@@ -4,10 +4,10 @@ namespace IxviLix.Gfx.Vertex {
 	public struct PosTexCol2d {
 		
 		public Microsoft.Xna.Framework.Vector3 Pos;
-		public Microsoft.Xna.Framework.Graphics.Color Color;
+		public Microsoft.Xna.Framework.Color Color;
 		public Microsoft.Xna.Framework.Vector2 Uv;
 
-		public PosTexCol2d(Microsoft.Xna.Framework.Vector3 pos, Microsoft.Xna.Framework.Graphics.Color color, Microsoft.Xna.Framework.Vector2 uv) {
+		public PosTexCol2d(Microsoft.Xna.Framework.Vector3 pos, Microsoft.Xna.Framework.Color color, Microsoft.Xna.Framework.Vector2 uv) {
 			Pos = pos;
 			Color = color;
 			Uv = uv;
@@ -19,9 +19,9 @@ namespace IxviLix.Gfx.Vertex {
 		/// </summary>
 		public static VertexElement[] VertexElements = new VertexElement[]
 		{
-			new VertexElement(0, 0, VertexElementFormat.Vector3, VertexElementMethod.Default, VertexElementUsage.Position, 0),
-			new VertexElement(0, 12, VertexElementFormat.Color, VertexElementMethod.Default, VertexElementUsage.Color, 0),
-			new VertexElement(0, 16, VertexElementFormat.Vector2, VertexElementMethod.Default, VertexElementUsage.TextureCoordinate, 0),
+			new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0),
+			new VertexElement(12, VertexElementFormat.Color, VertexElementUsage.Color, 0),
+			new VertexElement(16, VertexElementFormat.Vector2, VertexElementUsage.TextureCoordinate, 0),
 		};
 
 		/// <summary>

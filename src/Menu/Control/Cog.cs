@@ -44,11 +44,11 @@ namespace IxviLix.Menu.Control
             Utils.Spr.Do
             (
                 gfx, cogTex, cogPos.X, cogPos.Y,
-                IsSelected ? Microsoft.Xna.Framework.Graphics.Color.White : Microsoft.Xna.Framework.Graphics.Color.Gray,
+                IsSelected ? Microsoft.Xna.Framework.Color.White : Microsoft.Xna.Framework.Color.Gray,
                 Rotation
             );
-            Microsoft.Xna.Framework.Graphics.Color bgCol = new Microsoft.Xna.Framework.Graphics.Color((byte)0, (byte)0, (byte)0, (byte)128);
-            if (IsSelected) { bgCol = new Microsoft.Xna.Framework.Graphics.Color((byte)255, (byte)0, (byte)0, (byte)192); }
+            Microsoft.Xna.Framework.Color bgCol = new Microsoft.Xna.Framework.Color((byte)0, (byte)0, (byte)0, (byte)128);
+            if (IsSelected) { bgCol = new Microsoft.Xna.Framework.Color((byte)255, (byte)0, (byte)0, (byte)192); }
             if (IsIconLeft)
             {
                 Utils.Spr.Do(gfx, assets.Tex("menu/cogtext_48_l"), cogPos.X, cogPos.Y, bgCol);
@@ -83,7 +83,7 @@ namespace IxviLix.Menu.Control
             (
                 gfx, ParentDialog.DialogMngr.TextWindow, debug, text,
                 textPosition.X, textPosition.Y - 13, width,
-                IsSelected ? Microsoft.Xna.Framework.Graphics.Color.Black : Microsoft.Xna.Framework.Graphics.Color.Goldenrod
+                IsSelected ? Microsoft.Xna.Framework.Color.Black : Microsoft.Xna.Framework.Color.Goldenrod
             );
         }
     }

@@ -2,7 +2,6 @@ using IxviLix.Data;
 using IxviLix.Gfx;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework;
-using IxviLix.Credits;
 
 namespace IxviLix.Menu.Control
 {

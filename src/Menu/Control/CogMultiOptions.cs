@@ -22,7 +22,7 @@ namespace IxviLix.Menu.Control
         /// <summary>
         /// val must be a valid index into optionNames; it also supplies the starting text.
         /// </summary>
-        public CogMultiOptions(Assets assets, string name, string texName, int x, int y, int w, bool isIconLeft, int val, string[] optionNames)
+        public CogMultiOptions(Assets assets, string name, string texName, int x, int y, int w, bool isIconLeft, int val, params string[] optionNames)
             : base(assets, name, texName, x, y, w, optionNames[val], isIconLeft)
         {
             this.optionNames = optionNames;

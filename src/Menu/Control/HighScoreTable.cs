@@ -131,8 +131,8 @@ namespace IxviLix.Menu.Control
             int w = 254;
             int h = 152;
             int alpha = 255;
-            Color cShadow = new Color(0, 0, 0, (byte)(alpha / 2));
-            Color cText = new Color(255, 255, 255, (byte)alpha);
+            Color cShadow = new Color((byte)0, (byte)0, (byte)0, (byte)(alpha / 2));
+            Color cText = new Color((byte)255, (byte)255, (byte)255, (byte)alpha);
 
             // The fallback position is only used if nothing is drawn; the panel follows the slide
             // animation.

@@ -61,7 +61,7 @@ namespace IxviLix.Menu.Control
                 destination.X = destination.X - (tex.Width / 2);
                 destination.Y = destination.Y - (tex.Height / 2);
             }
-            gfx.CurrentSprites.Batch.Draw(tex, destination, IsSelected ? Microsoft.Xna.Framework.Graphics.Color.White : Microsoft.Xna.Framework.Graphics.Color.Gray);
+            gfx.CurrentSprites.Batch.Draw(tex, destination, IsSelected ? Microsoft.Xna.Framework.Color.White : Microsoft.Xna.Framework.Color.Gray);
         }
     }
 }

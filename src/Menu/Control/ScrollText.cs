@@ -112,7 +112,7 @@ namespace IxviLix.Menu.Control
             // gap as it scrolls.
             for (int i = x - scroll; i < w; i += textWidth)
             {
-                gfx.CurrentSprites.Batch.DrawString(font, message, new Microsoft.Xna.Framework.Vector2(i, realY), Microsoft.Xna.Framework.Graphics.Color.White);
+                gfx.CurrentSprites.Batch.DrawString(font, message, new Microsoft.Xna.Framework.Vector2(i, realY), Microsoft.Xna.Framework.Color.White);
             }
         }
     }
