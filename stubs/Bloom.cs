@@ -35,9 +35,9 @@ namespace IxviLix
 	{
 		public BloomSettings Settings;
 
-		static readonly BlendState subtract = new BlendState { ColorBlendFunction = BlendFunction.ReverseSubtract, ColorDestinationBlend = Blend.One };
-		static readonly BlendState add = new BlendState { ColorDestinationBlend = Blend.One };
-		static readonly BlendState screen = new BlendState { ColorDestinationBlend = Blend.InverseSourceColor };
+		readonly BlendState subtract = new BlendState { ColorBlendFunction = BlendFunction.ReverseSubtract, ColorDestinationBlend = Blend.One };
+		readonly BlendState add = new BlendState { ColorDestinationBlend = Blend.One };
+		readonly BlendState screen = new BlendState { ColorDestinationBlend = Blend.InverseSourceColor };
 		static readonly float[] weights = { 1 / 16f, 4 / 16f, 6 / 16f, 4 / 16f, 1 / 16f };
 
 		SpriteBatch batch;

@@ -1,6 +1,11 @@
 // Test helpers: runs the game as Program.Main does, a frame at a time through a component, and
 // presses buttons on an SDL virtual game controller inside the game's own process.
 using System;
+using System.Collections;
+using System.Runtime.ExceptionServices;
+using Microsoft.Xna.Framework.Audio;
+using Microsoft.Xna.Framework.Graphics;
+using Microsoft.Xna.Framework.Input;
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
@@ -23,15 +28,38 @@ namespace IxviLix.Tests
 		public static MyApp Run(Func<MyApp, int, bool> step, int maxFrames = 3000, params string[] args)
 		{
 			Environment.SetEnvironmentVariable("IXVILIX_SAVE_DIR", SaveDir = Path.Combine(Path.GetTempPath(), "ixvilix-test-" + Guid.NewGuid()));
+			Mend();
 			var app = new MyApp(args);
 			Pad.Attach();
 			bool done = false;
-			app.Components.Add(new Stepper(app, (a, f) => done = step(a, f), maxFrames));
-			app.Run();
-			app.Dispose();
-			Pad.Detach();
+			Exception failed = null;
+			// A failed check ends the run, so the game is disposed and the next test starts clean.
+			app.Components.Add(new Stepper(app, (a, f) =>
+			{
+				try { return done = step(a, f); }
+				catch (Exception e) { failed = e; return true; }
+			}, maxFrames));
+			try { app.Run(); }
+			finally
+			{
+				app.Dispose();
+				Pad.Detach();
+				Mend();
+			}
+			if (failed != null)
+				ExceptionDispatchInfo.Throw(failed);
 			Assert.True(done, "the game did not get there in " + maxFrames + " frames");
 			return app;
+		}
+
+		/// <summary>
+		/// A disposed game leaves its GL context queued for the next game to delete, which crashes
+		/// on Mesa, and OpenAL shut down; both are cleared so the next game in this process runs.
+		/// </summary>
+		static void Mend()
+		{
+			((IList)typeof(GraphicsDevice).GetField("_disposeContexts", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
+			typeof(SoundEffect).GetMethod("PlatformInitialize", BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, null);
 		}
 
 		public static string SaveDir;
@@ -118,14 +146,15 @@ namespace IxviLix.Tests
 		[DllImport(Lib)] static extern IntPtr SDL_JoystickOpen(int index);
 		[DllImport(Lib)] static extern int SDL_JoystickSetVirtualButton(IntPtr joystick, int button, byte value);
 		[DllImport(Lib)] static extern unsafe int SDL_PushEvent(int* ev);
+		[DllImport(Lib)] static extern void SDL_GameControllerUpdate();
 
 		internal static void Detach() { joystick = IntPtr.Zero; keys.Clear(); }
 
 		static Dictionary<int, int> keys = new Dictionary<int, int>();
 
 		/// <summary>
-		/// Holds a keyboard key, by its SDL key code ('p', or 0x40000045 for F12), for the given
-		/// frames, as SDL key events.
+		/// Holds a keyboard key, by its SDL key code ('p', or 0x40000045 for F12), as SDL key events,
+		/// for the given updates once the game has taken it in (events are read once a tick).
 		/// </summary>
 		public static void Key(int sym, int frames = 2)
 		{
@@ -154,16 +183,21 @@ namespace IxviLix.Tests
 			joystick = SDL_JoystickOpen(index);
 		}
 
+		/// <summary>
+		/// The game reads the button down from its next update on, for the given updates
+		/// (0 lets go at once).
+		/// </summary>
 		public static void Press(B button, int frames = 2)
 		{
 			held[button] = frames;
-			SDL_JoystickSetVirtualButton(joystick, (int)button, 1);
+			SDL_JoystickSetVirtualButton(joystick, (int)button, (byte)(frames > 0 ? 1 : 0));
+			SDL_GameControllerUpdate();
 		}
 
 		internal static void Update()
 		{
 			foreach (int k in new List<int>(keys.Keys))
-				if (--keys[k] < 0)
+				if (Keyboard.GetState().GetPressedKeyCount() > 0 && --keys[k] < 0)
 				{
 					keys.Remove(k);
 					PushKey(0x301, k);
@@ -173,6 +207,7 @@ namespace IxviLix.Tests
 				{
 					held.Remove(b);
 					SDL_JoystickSetVirtualButton(joystick, (int)b, 0);
+					SDL_GameControllerUpdate();
 				}
 		}
 	}

@@ -281,7 +281,7 @@ namespace IxviLix.Engine
 
 		private Color chameleonColour;
 		private int chameleonHue;
-		private static readonly BlendState multiply = new BlendState { ColorSourceBlend = Blend.DestinationColor, ColorDestinationBlend = Blend.Zero };
+		private readonly BlendState multiply = new BlendState { ColorSourceBlend = Blend.DestinationColor, ColorDestinationBlend = Blend.Zero };
 
 		/// <summary>
 		/// Tints the whole screen with the current rainbow colour.

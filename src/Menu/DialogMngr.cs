@@ -44,7 +44,7 @@ namespace IxviLix.Menu
 		public Audio Audio;
 
 		Target target;
-		static readonly BlendState separateAlpha = new BlendState { ColorSourceBlend = Blend.SourceAlpha, ColorDestinationBlend = Blend.InverseSourceAlpha,
+		readonly BlendState separateAlpha = new BlendState { ColorSourceBlend = Blend.SourceAlpha, ColorDestinationBlend = Blend.InverseSourceAlpha,
 			AlphaSourceBlend = Blend.One, AlphaDestinationBlend = Blend.InverseSourceAlpha };
 		DialogBase currentDialog;
 		DialogBase nextDialog;
