@@ -48,6 +48,7 @@ namespace IxviLix.Debug
         {
             this.level = diff;
             this.playingGame = playingGame;
+            playingGame.Debug_setPause(IsPaused);
             tileTex = diff.Plans.Tileset.Tex;                       
             // Both states start empty, so a key already held when the editor opens does not count
             // as pressed.
