@@ -36,7 +36,7 @@ namespace IxviLix.Tests
 			// A failed check ends the run, so the game is disposed and the next test starts clean.
 			app.Components.Add(new Stepper(app, (a, f) =>
 			{
-				try { return done = step(a, f); }
+				try { return done = done || step(a, f); }
 				catch (Exception e) { failed = e; return true; }
 			}, maxFrames));
 			try { app.Run(); }
