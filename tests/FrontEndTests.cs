@@ -103,7 +103,7 @@ namespace IxviLix.Tests
 				options.Ints["stretch_image"] = 2;
 				options.Bools["smooth_pixels"] = false;
 				options.Bools["cheat4"] = true;
-				assets.comp_idx = 7;
+				assets.comp_idx = 18;
 				var entry = new SingleHighScoreEntry { VisibleName = "Tester", LivesLeft = 2, ProgressFarthest = 100, Medal = SingleHighScoreEntry.Medals.Silver, IsWiggled = true, isUsed = true };
 				Assert.Equal(0, levels[3].HighScores.AttemptAddRecord(entry));
 				app.BelrenexFile.Save(levels, options);
@@ -119,12 +119,19 @@ namespace IxviLix.Tests
 				Assert.False(loaded.Bools["smooth_pixels"]);
 				Assert.False(loaded.Bools["cheat4"]);
 				Assert.Equal(app.IsScreenResPerfectUpscale ? 0 : 2, loaded.Ints["stretch_image"]);
-				Assert.Equal(7, assets.comp_idx);
+				Assert.Equal(18, assets.comp_idx);
+				Assert.Same(assets.Tex("comp_19"), assets.Tex("comp_char"));
 				SingleHighScoreEntry e = levels[3].HighScores.Entries[0];
 				Assert.Equal(("Tester", 2, 100, SingleHighScoreEntry.Medals.Silver, true, false, false, false),
 					(e.VisibleName, e.LivesLeft, e.ProgressFarthest, e.Medal, e.IsWiggled, e.IsGlared, e.IsSpedUp, e.IsChameleoned));
 				Assert.True(e.isUsed);
 				Assert.False(levels[3].HighScores.Entries[1].isUsed || levels[2].HighScores.Entries[0].isUsed);
+
+				// A file with an unknown line and no end marker loads as far as it goes.
+				File.WriteAllLines(Path.Combine(Harness.SaveDir, "sam test 1"), SaveFile().Where(l => l != "#end").Prepend("#unknown"));
+				loaded = new Options(assets, app.Audio, app);
+				Assert.True(System.Threading.Tasks.Task.Run(() => app.BelrenexFile.Load(levels, loaded)).Wait(10000));
+				Assert.True(loaded.EverLoaded);
 			}));
 		}
 

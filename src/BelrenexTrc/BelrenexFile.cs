@@ -54,7 +54,8 @@ namespace IxviLix.BelrenexTrc
 			
 			int version=-1;
 			string line=reader.ReadLine();
-			while(line!="#end")
+			// A file that ends without the end marker stops at its last line.
+			while(line!=null && line!="#end")
 			switch(line)
 			{
 			case "#end":break;
@@ -75,6 +76,10 @@ namespace IxviLix.BelrenexTrc
 				foreach (Level level in highScore)
 					if(level.HighScores!=null)
 						level.HighScores.Load(reader,version);
+				line=reader.ReadLine();
+				break;
+			default:
+				// An unknown line is passed over.
 				line=reader.ReadLine();
 				break;
 			}

@@ -34,7 +34,7 @@ namespace IxviLix.Gfx
                                                     "comp_16",
                                                     "comp_17",
                                                     "comp_18",
-                                                    "comp_22",
+                                                    "comp_19",
                                                     "comp_20",
                                                     "comp_21",
                                                     "comp_22",
