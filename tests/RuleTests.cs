@@ -67,13 +67,16 @@ namespace IxviLix.Tests
 			string[] rows = { "        ", "        ", "#'()+2* ", "   (    " };
 			var plan = new Plans.RiverPlan(3);
 			plan.SetColl(rows, 2, 9);
-			Assert.Equal(new[] { 1, 5, 6, 7, 9, 16, 8, 32 }, Enumerable.Range(0, 8).Select(x => plan.GetColl(x, 0)));
+			Assert.Equal(new[] { 1, 5, 6, 7, 9, 16, 8, 0 }, Enumerable.Range(0, 8).Select(x => plan.GetColl(x, 0)));
 			Assert.Equal(6, plan.GetColl(3, 1));
 			Assert.Equal(6, plan.GetDistanceToLevelEnd());
 			plan.Debug_SetColl(7, 1, 6);
 			plan.Debug_SetColl(3, 1, 0);
 			Assert.Equal("       (", rows[3]);
-			Assert.Equal(32, plan.GetColl(3, 1));
+			Assert.Equal(0, plan.GetColl(3, 1));
+			// The editor's pick then paint of an empty tile leaves it empty.
+			plan.Debug_SetColl(4, 1, plan.GetColl(3, 1));
+			Assert.Equal("       (", rows[3]);
 			plan.SetColl(rows, 0, 5);
 			Assert.Equal(-1, plan.GetDistanceToLevelEnd());
 		}
@@ -85,6 +88,7 @@ namespace IxviLix.Tests
 			River river = null;
 			var input = new Data.InputMngr();
 			var log = new List<(int cam, bool req, bool top)>();
+			var stopped = new List<int>();
 			Harness.Run((app, f) =>
 			{
 				if (f == 0)
@@ -101,8 +105,14 @@ namespace IxviLix.Tests
 				input.Update();
 				river.Update(new Data.Update { Input = input }, null);
 				log.Add((river.CameraProgress, Harness.Get<bool>(river.Kitten, "requestAtTop"), Harness.Get<bool>(river.Kitten, "isAtTop")));
-				return f == 140;
-			}, 300);
+				// At the boats the kitten creeps on for 120 updates, then stays.
+				if (f == 140)
+					river.KittenPreCompleted();
+				if (f == 140 || f == 300 || f == 400)
+					stopped.Add(river.CameraProgress);
+				return f == 400;
+			}, 500);
+			Assert.Equal(new[] { stopped[0] + 119, stopped[0] + 119 }, stopped.Skip(1));
 			int asked = log.FindIndex(l => !l.req), moved = log.FindIndex(l => !l.top);
 			Assert.InRange(log[asked].cam, 1, 40);
 			// Column 9 is the last blocked one: the kitten moves on the frame its next step reaches column 10.
@@ -178,6 +188,9 @@ namespace IxviLix.Tests
 					got.Add(Harness.Get<TextWindowChunk[]>(window, "chunks").Take(Harness.Get<int>(window, "chunkCount"))
 						.Where(c => c.Type == TextWindowChunk.Types.String).Select(c => c.Bounds.Location).ToArray());
 				}
+				// A paragraph of more than a hundred words and spaces.
+				window.Set(string.Join(" ", Enumerable.Repeat("word", 60)), font, new Rectangle(0, 0, 400, 1000));
+				Assert.Equal(119, Harness.Get<int>(window, "chunkCount"));
 				want = new[] { new Point(10, 20), new Point(10 + w("aa") + sp, 20), new Point(10, 20 + line), new Point(10, 20 + 2 * line),
 					new Point(11, 20), new Point(11 + w("aa") + sp, 20), new Point(10 + (width - w("cc")) / 2, 20 + line), new Point(10 + (width - w("d")) / 2, 20 + 2 * line) };
 				return true;

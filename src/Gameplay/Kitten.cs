@@ -225,9 +225,9 @@ namespace IxviLix.Gameplay
             {
                 case States.PreCompleted:
                 case States.Completed:
-                    // Moves at speed 1 for 120 ticks, then stops and switches to Completed; lane
-                    // changes stay allowed meanwhile.
-                    this.Speed = this.stateTimer < 120 ? 1 : 0; // Creep a little before we end
+                    // Moves at speed 1 for 120 ticks, then switches to Completed, which stands
+                    // still; lane changes stay allowed meanwhile.
+                    this.Speed = this.State == States.PreCompleted && this.stateTimer < 120 ? 1 : 0; // Creep a little before we end
                     this.CameraProgress += Speed;
                     if (this.stateTimer >= 120)
                     {

@@ -162,7 +162,8 @@ namespace IxviLix.Gameplay
 		{
 			River r;
 			Point xy = Point.Zero;
-			FindAt(m, out r, ref xy);
+			// A row outside every river reads as the empty tile.
+			if (!FindAt(m, out r, ref xy)) return 0;
 
 
 			return r.RiverData.GetColl(xy.X, xy.Y);
@@ -172,7 +173,7 @@ namespace IxviLix.Gameplay
 		{
 			River r;
 			Point xy = Point.Zero;
-			FindAt(m, out r, ref xy);
+			if (!FindAt(m, out r, ref xy)) return;
 
 
 			r.RiverData.Debug_SetColl(xy.X, xy.Y, tile);

@@ -27,7 +27,7 @@ namespace IxviLix.Menu
         Justification justification;
 
         /// <summary>
-        /// Fixed capacity of 100 chunks; longer text overruns the array.
+        /// Starts at 100 chunks and grows to the text's length, which no text's chunks can exceed.
         /// </summary>
         TextWindowChunk[] chunks = new TextWindowChunk[100];
         int chunkCount;
@@ -131,6 +131,7 @@ namespace IxviLix.Menu
             int end;
             this.scanMode = TextWindowChunk.Types.None;
             int chunkStart = 0;
+            if (chunks.Length < this.text.Length) { Array.Resize(ref chunks, this.text.Length); }
             for (end = this.text.Length; ; ) // whee
             {
                 if (iter == end) { break; }
@@ -361,11 +362,12 @@ namespace IxviLix.Menu
 
         void JustifyPreviousLine(int start, int end, int lineLength)
         {
-            // Right is treated like Centre here; only Left leaves positions alone.
+            // Only Left leaves positions alone.
             if (justification == TextWindow.Justification.Left) { return; }
 
-            // Half the spare width, e.g. bounds 300 and line 200 move every chunk right by 50.
-            int gap = (bounds.Width - lineLength) / 2;
+            // Half the spare width for Centre, e.g. bounds 300 and line 200 move every chunk right
+            // by 50; all of it for Right.
+            int gap = (bounds.Width - lineLength) / (justification == TextWindow.Justification.Right ? 1 : 2);
             for (int i = start; i < end; i++)
             {
                 chunks[i].Bounds.X += gap;

@@ -11,8 +11,9 @@ namespace IxviLix.Plans
         {
             // Rows are offset by CollY, so y is relative to the kitten row window.
             int result = (int)CollTiles[y + CollY][x];
-            // A space (32) stays 32; any other character is shifted down by 34 to its tile number.
-            result = result == 32 ? result : result - 34;
+            // A space (32) is the empty tile 0; any other character is shifted down by 34 to its
+            // tile number.
+            result = result == 32 ? 0 : result - 34;
             return result;
         }
         public string GetRow(int y)
