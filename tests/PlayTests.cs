@@ -162,6 +162,7 @@ namespace IxviLix.Tests
 			int phase = 0, frozenAt = -1;
 			string items = null;
 			bool frozen = true;
+			int pointerPixels = -1;
 			Harness.Run((app, f) =>
 			{
 				if (!ToStage1(app, f))
@@ -176,6 +177,21 @@ namespace IxviLix.Tests
 					items = items ?? string.Join("|", menu.Controls.Values.Select(c => Harness.Get(c, "text")));
 				frozenAt = pause.IsActive ? (frozenAt < 0 ? progress : frozenAt) : -1;
 				frozen &= frozenAt < 0 || progress == frozenAt;
+				if (pointerPixels < 0 && pause.IsActive && Harness.Get(pause, "state").ToString() == "Unpausing")
+				{
+					// The page shown while the pause closes has no control, so its pointer draws nothing.
+					var gfx = Harness.Get<Gfx.Data>(app, "gfx");
+					var target = new Gfx.Target(gfx, 480, 270, false);
+					target.SetAsRenderTarget(true);
+					app.GraphicsDevice.Clear(Microsoft.Xna.Framework.Color.Transparent);
+					target.Sprites.Use(true);
+					menus.Dialogs["blank"].Render(gfx);
+					target.Sprites.Use(false);
+					target.SetAsRenderTarget(false);
+					var px = new Microsoft.Xna.Framework.Color[480 * 270];
+					((Microsoft.Xna.Framework.Graphics.RenderTarget2D)target.Texture).GetData(px);
+					pointerPixels = px.Count(c => c.A > 0);
+				}
 				// Start opens, Start closes; Start opens, B closes; Start opens, Exit To Main Menu.
 				if (phase % 2 == 0)
 				{
@@ -195,6 +211,7 @@ namespace IxviLix.Tests
 			}, 900);
 			Assert.Equal("Continue Rescue|Restart Level|Volume 100%|Biggest Pixels|Smooth Pixels ON|Exit To Main Menu", items);
 			Assert.True(frozen);
+			Assert.Equal(0, pointerPixels);
 		}
 
 		[Fact]

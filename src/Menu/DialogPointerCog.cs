@@ -149,9 +149,9 @@ namespace IxviLix.Menu
 
         public override void Render(IxviLix.Gfx.Data gfx)
         {
+            // A disconnected pointer is not drawn.
             switch (state)
             {
-                case States.Disconnected:
                 case States.Connecting:
                 case States.Connected:
                 case States.Disconnecting:
@@ -181,16 +181,17 @@ namespace IxviLix.Menu
         }
 
         /// <summary>
-        /// Needs a non-null control; the cast to Icon throws for a control that is not an Icon.
+        /// Needs a non-null control; a control that is not a Cog sends the pointer back to
+        /// Disconnected.
         /// </summary>
         void StartConnecting()
         {
             state = States.Connecting;
-            Control.Icon icon = (Control.Icon)control;
-            targetPosition = icon.Position;
+            Control.Icon icon = control as Control.Icon;
             Control.Cog cog = control as Control.Cog;
             if (cog != null)
             {
+                targetPosition = icon.Position;
                 isFromLeft = cog.IsIconLeft;
                 // Starts the spin matched to the target cog's own rotation plus the 19-degree mesh
                 // offset.
