@@ -89,8 +89,8 @@ namespace IxviLix
             // high, rounded down.
             gfx.W = 1920 / (scale * 16);
             gfx.H = 1080 / (scale * 16);
-            // Integer division: 1920 gives 1, 960 gives 2, and widths above 1920 give 0.
-            gfx.Scale = (1920 / graphics.PreferredBackBufferWidth);
+            // The whole upscale of the 480 wide target: 960 gives 2, 1920 gives 4.
+            gfx.Scale = (graphics.PreferredBackBufferWidth / 480);
 
             Gfx.Preload.Textures(gfx, assets);
             stateMngr = new Gamestates.StateMngr(options, gfx, assets, this);

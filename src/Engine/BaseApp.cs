@@ -64,7 +64,7 @@ namespace IxviLix.Engine
 		{
 			graphics.PreferredBackBufferWidth = 640;
 			graphics.PreferredBackBufferHeight = 480;
-			graphics.IsFullScreen = false;
+			graphics.IsFullScreen = isFullScreen;
 		}
 
 		/// <summary>

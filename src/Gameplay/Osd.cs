@@ -60,8 +60,8 @@ namespace IxviLix.Gameplay {
 			UpdateAnimation();
 
 			progress -= 80;			// to prevent you from "winning" at the first screen
-			// Only an upper clamp, so the percentage tops out at 100. Input below 80 stays
-			// negative.
+			// Clamped to 0..progressMax, so the percentage runs from 0 to 100.
+			progress = (progress>0) ? progress : 0;
 			progress = (progress<progressMax) ? progress : progressMax;
 			// Kept for the score, so falling back never lowers it.
 			if (progress > progressFarthest) { progressFarthest = progress; }

@@ -80,8 +80,8 @@ namespace IxviLix.Gamestates
             pos += dim;
 
             var c2 = new CogRestartLevel(assets, "restart", "icon/menuforward", (int)pos.X, (int)pos.Y, width, "Restart Level", false, this);
-            c.OnAccepted = AttemptSave;
-            c.OnAcceptedData = game;
+            c2.OnAccepted = AttemptSave;
+            c2.OnAcceptedData = game;
             dialog.AddControl(c2);
             pos += dim;
 

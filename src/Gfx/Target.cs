@@ -68,6 +68,8 @@ namespace IxviLix.Gfx
 
 			Rectangle.Width = gfx.Pp.BackBufferWidth;
 			Rectangle.Height = gfx.Pp.BackBufferHeight;
+			Size.X = Rectangle.Width;
+			Size.Y = Rectangle.Height;
 		}
 	}
 }

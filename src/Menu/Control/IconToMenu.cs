@@ -34,8 +34,7 @@ namespace IxviLix.Menu.Control
 
 			if (anyPad) {
 				if (IsSelected) {
-					// Scans all four pads; the first one counting a press wins, but later pads in
-					// the same update still overwrite it.
+					// Scans all four pads; the first one counting a press wins.
 					for (int i = 0; i < 4; i++) {
 						if (
 							update.Input.Pads[i].IsPressed(UserInput.Inputs.MenuAccept) ||
@@ -50,6 +49,7 @@ namespace IxviLix.Menu.Control
 								ParentDialog.DialogMngr.Audio.PlaySfx("menu_sel_choose");
 								ParentDialog.DialogMngr.OpenMenu(toMenu, isForwards);
 							}
+							break;
 						}
 					}
 				}
