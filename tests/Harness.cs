@@ -77,7 +77,7 @@ namespace IxviLix.Tests
 			if (!States(app).FrontEnd.IsActive || Get(menus, "currentDialog") == null)
 				return null;
 			string name = Get<string>(menus, "currentDialog.Name");
-			return menus.isFullyOpen(name) ? name : null;
+			return menus.IsFullyOpen(name) ? name : null;
 		}
 
 		class Stepper : GameComponent

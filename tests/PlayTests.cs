@@ -15,8 +15,8 @@ using Xunit;
 namespace IxviLix.Tests
 {
 	/// <summary>
-	/// Stages as played (jobs 10-13) and the rules under them: the stage's end, its length and
-	/// its checkpoints.
+	/// Stages as played, with their pause, editor and music, and the rules under them: the stage's
+	/// end, its length and its checkpoints.
 	/// </summary>
 	public class PlayTests
 	{
@@ -171,7 +171,7 @@ namespace IxviLix.Tests
 				IngamePause pause = s.IngamePause;
 				DialogMngr menus = Harness.Get<DialogMngr>(pause, "dialogMngr");
 				DialogBase menu = menus.Dialogs["options"];
-				bool open = pause.IsActive && menus.isFullyOpen("options");
+				bool open = pause.IsActive && menus.IsFullyOpen("options");
 				int progress = Stage(app).Rivers[0].CameraProgress;
 				if (open)
 					items = items ?? string.Join("|", menu.Controls.Values.Select(c => Harness.Get(c, "text")));

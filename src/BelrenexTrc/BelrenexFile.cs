@@ -16,19 +16,17 @@ namespace IxviLix.BelrenexTrc
 	{
 		public BelrenexSharedSaveDevice saveDevice;
 		private Options options;
-		private List<Level> highScore;
+		private List<Level> levels;
 		
 		public BelrenexFile(Game game)
 		{
 			// The name given here is how the storage device labels this game's save data.
-			var temp = new BelrenexSharedSaveDevice("Belrenex Impossible Rescue (save data)");
-			game.Components.Add(temp);
-				// Cancelling the selector or pulling the device out answers Force, so the player
-				// is asked again rather than playing on without storage.
-				temp.DeviceSelectorCanceled   += (s,e)=>{e.Response=SaveDeviceEventResponse.Force;};
-				temp.DeviceDisconnected       += (s,e)=>{e.Response=SaveDeviceEventResponse.Force;};
-			
-			saveDevice = temp;
+			saveDevice = new BelrenexSharedSaveDevice("Belrenex Impossible Rescue (save data)");
+			game.Components.Add(saveDevice);
+			// Cancelling the selector or pulling the device out answers Force, so the player
+			// is asked again rather than playing on without storage.
+			saveDevice.DeviceSelectorCanceled   += (s,e)=>{e.Response=SaveDeviceEventResponse.Force;};
+			saveDevice.DeviceDisconnected       += (s,e)=>{e.Response=SaveDeviceEventResponse.Force;};
 		}
 		
 		public void ChooseStorage(PlayerIndex playerIndex)
@@ -41,10 +39,10 @@ namespace IxviLix.BelrenexTrc
 		{
 			// DoLoad reads these fields, so they must be set before the device call and are
 			// cleared right after it.
-			highScore=levels;
+			this.levels = levels;
 			this.options = options;
 				saveDevice.Load("sam test 1",DoLoad);
-			highScore=null;
+			this.levels = null;
 			this.options = null;
 		}
 		
@@ -73,7 +71,7 @@ namespace IxviLix.BelrenexTrc
 			case "#highscores":
 				// Scores are read in list order, skipping levels with null HighScores, so the list
 				// must match the one used at save time.
-				foreach (Level level in highScore)
+				foreach (Level level in levels)
 					if(level.HighScores!=null)
 						level.HighScores.Load(reader,version);
 				line=reader.ReadLine();
@@ -89,10 +87,10 @@ namespace IxviLix.BelrenexTrc
 		
 		public void Save(List<Level> levels, Options options)
 		{
-			highScore=levels;
+			this.levels = levels;
 			this.options = options;
 				saveDevice.Save("sam test 1",DoSave);
-			highScore=null;
+			this.levels = null;
 			this.options = null;
 		}
 		
@@ -107,7 +105,7 @@ namespace IxviLix.BelrenexTrc
 			file.WriteLine("#options");
 			options.Save(file);
 			file.WriteLine("#highscores");
-			foreach (Level level in highScore)
+			foreach (Level level in levels)
 				if(level.HighScores!=null)
 					level.HighScores.Save(file);
 			file.WriteLine("#end");

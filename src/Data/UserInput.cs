@@ -58,20 +58,20 @@ namespace IxviLix.Data
             GamePadState gamePadState = GamePad.GetState(Idx);
             KeyboardState keyboardState = Keyboard.GetState();
 
-            current[(int)Inputs.A] = (gamePadState.Buttons.A == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Z)) ? true : false;
-            current[(int)Inputs.B] = (gamePadState.Buttons.B == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.S)) ? true : false;
-            current[(int)Inputs.X] = (gamePadState.Buttons.X == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.A)) ? true : false;
-            current[(int)Inputs.Y] = (gamePadState.Buttons.Y == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.W)) ? true : false;
-            current[(int)Inputs.Back] = (gamePadState.Buttons.Back == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Escape)) ? true : false;
-            current[(int)Inputs.Start] = (gamePadState.Buttons.Start == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Enter)) ? true : false;
-            current[(int)Inputs.Up] = (gamePadState.DPad.Up == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Up)) ? true : false;
-            current[(int)Inputs.Down] = (gamePadState.DPad.Down == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Down)) ? true : false;
-            current[(int)Inputs.Left] = (gamePadState.DPad.Left == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Left)) ? true : false;
-            current[(int)Inputs.Right] = (gamePadState.DPad.Right == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Right)) ? true : false;
-            current[(int)Inputs.LeftShoulder] = (gamePadState.Buttons.LeftShoulder == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.OemOpenBrackets)) ? true : false;
-            current[(int)Inputs.RightShoulder] = (gamePadState.Buttons.RightShoulder == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.OemCloseBrackets)) ? true : false;
-            current[(int)Inputs.LeftStick] = (gamePadState.Buttons.LeftStick == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Subtract)) ? true : false;
-            current[(int)Inputs.RightStick] = (gamePadState.Buttons.RightStick == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Add)) ? true : false;
+            current[(int)Inputs.A] = (gamePadState.Buttons.A == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Z));
+            current[(int)Inputs.B] = (gamePadState.Buttons.B == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.S));
+            current[(int)Inputs.X] = (gamePadState.Buttons.X == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.A));
+            current[(int)Inputs.Y] = (gamePadState.Buttons.Y == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.W));
+            current[(int)Inputs.Back] = (gamePadState.Buttons.Back == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Escape));
+            current[(int)Inputs.Start] = (gamePadState.Buttons.Start == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Enter));
+            current[(int)Inputs.Up] = (gamePadState.DPad.Up == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Up));
+            current[(int)Inputs.Down] = (gamePadState.DPad.Down == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Down));
+            current[(int)Inputs.Left] = (gamePadState.DPad.Left == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Left));
+            current[(int)Inputs.Right] = (gamePadState.DPad.Right == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Right));
+            current[(int)Inputs.LeftShoulder] = (gamePadState.Buttons.LeftShoulder == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.OemOpenBrackets));
+            current[(int)Inputs.RightShoulder] = (gamePadState.Buttons.RightShoulder == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.OemCloseBrackets));
+            current[(int)Inputs.LeftStick] = (gamePadState.Buttons.LeftStick == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Subtract));
+            current[(int)Inputs.RightStick] = (gamePadState.Buttons.RightStick == ButtonState.Pressed || keyboardState.IsKeyDown(Keys.Add));
 
             const float threshold = 0.7f;
             // The left stick ORs into the D-pad inputs once it passes 0.7 in either direction, so
@@ -92,9 +92,9 @@ namespace IxviLix.Data
             current[(int)Inputs.MenuCancel] = current[(int)Inputs.B];
 
             // The kitten inputs read only the gamepad and have no keyboard key.
-            current[(int)Inputs.KittenTop] = (gamePadState.Buttons.Y == ButtonState.Pressed || gamePadState.Buttons.LeftShoulder == ButtonState.Pressed) ? true : false;
-            current[(int)Inputs.KittenMiddle] = (gamePadState.Buttons.X == ButtonState.Pressed) ? true : false;
-            current[(int)Inputs.KittenBottom] = (gamePadState.Buttons.A == ButtonState.Pressed || gamePadState.Buttons.RightShoulder == ButtonState.Pressed) ? true : false;
+            current[(int)Inputs.KittenTop] = (gamePadState.Buttons.Y == ButtonState.Pressed || gamePadState.Buttons.LeftShoulder == ButtonState.Pressed);
+            current[(int)Inputs.KittenMiddle] = (gamePadState.Buttons.X == ButtonState.Pressed);
+            current[(int)Inputs.KittenBottom] = (gamePadState.Buttons.A == ButtonState.Pressed || gamePadState.Buttons.RightShoulder == ButtonState.Pressed);
 
             for (int i = 0; i < (int)Inputs.Count; ++i)
             {

@@ -44,12 +44,12 @@ namespace IxviLix.Debug
             screenScale = gfx.Scale;
         }
         
-        public void Init(Level diff, PlayingGame playingGame)
+        public void Init(Level level, PlayingGame playingGame)
         {
-            this.level = diff;
+            this.level = level;
             this.playingGame = playingGame;
             playingGame.Debug_setPause(IsPaused);
-            tileTex = diff.Plans.Tileset.Tex;                       
+            tileTex = level.Plans.Tileset.Tex;                       
             // Both states start empty, so a key already held when the editor opens does not count
             // as pressed.
             keyNew = keyOld = new KeyboardState();

@@ -134,7 +134,7 @@ namespace IxviLix.Engine
 
 			// While the Guide overlay is shown, game logic and the 3D view stay paused, but input,
 			// bloom visibility and audio still update.
-			if ((Guide.IsVisible == false))
+			if (!Guide.IsVisible)
 			{
 				UpdateGame(gameTime);
 				test.Update(0.0f);
@@ -166,7 +166,7 @@ namespace IxviLix.Engine
 			FinaliseScene();
 			if (options.Bools["cheat5"])
 			{
-				AddChameleonEfffect();
+				AddChameleonEffect();
 			}
 			base.Draw(gameTime);
 		}
@@ -187,13 +187,13 @@ namespace IxviLix.Engine
 
 			// Point filtering keeps scaled pixels hard-edged; without it the scaled image is
 			// filtered by the sampler's current state.
-			if ((options.Bools["smooth_pixels"] == false))
+			if (!options.Bools["smooth_pixels"])
 			{
 				targetMain.Sprites.Sampler = SamplerState.PointClamp;
 			}
 
 			// The 3D view draws the small image itself and skips the 2D scaling below.
-			if ((options.Bools["cheat3"] == true))
+			if (options.Bools["cheat3"])
 			{
 				targetMain.Sprites.Use(false);
 
@@ -207,12 +207,12 @@ namespace IxviLix.Engine
 			// so they are set again each frame.
 			targetMain.Sprites.Blend = BlendState.NonPremultiplied;
 
-			if ((targetMain.Rectangle.Equals(target.Rectangle) == true))
+			if (targetMain.Rectangle.Equals(target.Rectangle))
 			{
 				// If the sizes match, the image is copied one to one with no scaling.
 				targetMain.Sprites.Batch.Draw(target.Texture, target.Rectangle, Color.White);
 			}
-			else if ((targetMain.Rectangle.Contains(target.Rectangle) == true))
+			else if (targetMain.Rectangle.Contains(target.Rectangle))
 			{
 				Rectangle drawRect;
 
@@ -221,9 +221,9 @@ namespace IxviLix.Engine
 					// Letterbox mode: one uniform factor, the smaller of the two axis ratios, so
 					// the image fits both ways without distortion. At 640x480 from 80x60 both
 					// ratios are 8, giving a 640x480 rectangle.
-					float scale = (float)targetMain.Rectangle.Width / (float)target.Rectangle.Width;
+					float scale = (float)targetMain.Rectangle.Width / target.Rectangle.Width;
 
-					float scaleY = (float)targetMain.Rectangle.Height / (float)target.Rectangle.Height;
+					float scaleY = (float)targetMain.Rectangle.Height / target.Rectangle.Height;
 					if (scaleY < scale)
 					{
 						scale = scaleY;
@@ -259,7 +259,7 @@ namespace IxviLix.Engine
 											 target.Rectangle.Width, target.Rectangle.Height);
 				}
 
-				if ((drawRect.X != 0 && drawRect.Y != 0))//ensure that the black rectangles are drawn on top always.
+				if (drawRect.X != 0 && drawRect.Y != 0)//ensure that the black rectangles are drawn on top always.
 				{
 					GraphicsDevice.Clear(Color.Black);
 				}
@@ -286,7 +286,7 @@ namespace IxviLix.Engine
 		/// <summary>
 		/// Tints the whole screen with the current rainbow colour.
 		/// </summary>
-		private void AddChameleonEfffect()
+		private void AddChameleonEffect()
 		{
 			targetMain.SetAsRenderTarget(true);
 

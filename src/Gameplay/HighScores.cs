@@ -65,7 +65,7 @@ namespace IxviLix.Gameplay {
 			// Walks up from the last slot and stops at the first used entry the record does not
 			// beat. Empty slots always accept it.
 			for (; i >= 0; i--) {
-				if (Entries[i].isUsed == false) {
+				if (!Entries[i].isUsed) {
 					canRecord = true;
 				}else{
 					// More lives win, then farther progress, then a higher CheatScoreForSorting.

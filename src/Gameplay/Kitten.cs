@@ -237,8 +237,7 @@ namespace IxviLix.Gameplay
                     {
                         this.requestAtTop = !this.requestAtTop;
                     }
-                    var progressTemp = this.CameraProgress + kittenPos.X * 16 + this.GetModdedSpeed();
-                    this.AttemptKittenMove(river, progressTemp);
+                    this.AttemptKittenMove(river, this.CameraProgress + kittenPos.X * 16 + this.GetModdedSpeed());
                     break;
 
                 case States.Collided:
@@ -293,16 +292,16 @@ namespace IxviLix.Gameplay
             }
         }
 
-        private void AttemptKittenMove(River river, int progressTemp)
+        private void AttemptKittenMove(River river, int progress)
         {
             if (this.requestAtTop != this.isAtTop)
             {
-                int tempA;
-                int tempB;
+                int res1;
+                int res2;
                 // A switch only happens if the other lane is free at the same spot; otherwise the
                 // request stays and is retried next tick.
-                river.GetCollisionAt(progressTemp, !this.isAtTop, out tempA, out tempB);
-                if (tempA != 6 && tempB != 6)
+                river.GetCollisionAt(progress, !this.isAtTop, out res1, out res2);
+                if (res1 != 6 && res2 != 6)
                 {
                     if (this.requestAtTop)
                     {
@@ -334,7 +333,7 @@ namespace IxviLix.Gameplay
 
         public void Render(Gfx.Data gfx)
         {
-            if (this.IsVisible == false)
+            if (!this.IsVisible)
             {
                 return;
             }
@@ -375,10 +374,10 @@ namespace IxviLix.Gameplay
             if (state == States.Collided)
             {
                 pose = 3; // Hurt
-            } else if (this.isAtTop && this.requestAtTop == false)
+            } else if (this.isAtTop && !this.requestAtTop)
             {
                 pose = 1;
-            } else if (this.isAtTop == false && this.requestAtTop == true)
+            } else if (!this.isAtTop && this.requestAtTop)
             {
                 pose = 2;
             }
@@ -497,10 +496,8 @@ namespace IxviLix.Gameplay
             // Only the first kitten reports checkpoints (code 7), so the game registers them once.
             if (playerIdx == 0 && res1 == 7)
             {
-                var checkpointIdxTemp = this.Progress / 16;
-                
                 // Prevent just tiles
-                if (checkpointIdxTemp > this.checkpointIdx)
+                if (this.Progress / 16 > this.checkpointIdx)
                 {
                     playingGame.CheckpointPassed(false);
                 }

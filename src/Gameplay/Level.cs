@@ -113,9 +113,7 @@ namespace IxviLix.Gameplay
 			foreach (River r in Rivers)
 			{
 				RiverPlan p = r.RiverData;
-				int temp = p.KittenY + 1;
-
-				if (my >= p.KittenY && my <= temp)
+				if (my >= p.KittenY && my <= p.KittenY + 1)
 				{
 					outriver = r;
 					outxy.X = (r.CameraProgress + (m.X / ZOOM)) / 16;
@@ -139,9 +137,7 @@ namespace IxviLix.Gameplay
 			foreach (River r in Rivers)
 			{
 				RiverPlan p = r.RiverData;
-				int temp = p.KittenY + 1;
-
-				if (my >= p.KittenY && my <= temp)
+				if (my >= p.KittenY && my <= p.KittenY + 1)
 				{
 					// Snaps the mouse to the scrolled tile grid and returns unzoomed pixels. For
 					// example, CameraProgress=40 gives xx=8; m.X=100 gives (108/32)*16-8=40. Zero

@@ -76,7 +76,7 @@ namespace IxviLix.Gameplay {
 		private void UpdateAnimation() {
 			// Fewer lives bob faster: 9 lives gives 0.09 per frame and 0 lives gives 0.45. More
 			// than 9 lives clamps to the slowest rate.
-			float animationSpeed = (10 - (float)livesLeft); 
+			float animationSpeed = 10 - livesLeft; 
 			if (animationSpeed < 1) { animationSpeed = 1; }
 
 			bobValue += 0.05f + (0.04f*animationSpeed);
@@ -84,33 +84,33 @@ namespace IxviLix.Gameplay {
 
 		public void RenderMain(Gfx.Data gfx) {
 			// Shifts every item left by 80.
-			int x = 0 - 80;
+			int x = -80;
 			int y = 32;
 			// Each item gets its own phase so they bob out of step. fullOffset is the amplitude in
 			// pixels.
-			float faseOffset = 0f;
-			float faseOffset2 = -2f;
-			float faseOffset3 = -0.7f;
-			float faseOffset4 = -2.7f;
-			float faseOffset5 = -1f;
+			float phaseOffset = 0f;
+			float phaseOffset2 = -2f;
+			float phaseOffset3 = -0.7f;
+			float phaseOffset4 = -2.7f;
+			float phaseOffset5 = -1f;
 			float fullOffset = 4f;
 
-			gfx.CurrentSprites.Batch.Draw(heartTex,new Vector2(130+x, y+(int)(Math.Cos(bobValue + faseOffset) * fullOffset)), Color.White);
-			gfx.CurrentSprites.Batch.Draw(globeTex, new Vector2(186+x, y+(int)(Math.Cos(bobValue + faseOffset2) * fullOffset)), Color.White);
+			gfx.CurrentSprites.Batch.Draw(heartTex,new Vector2(130+x, y+(int)(Math.Cos(bobValue + phaseOffset) * fullOffset)), Color.White);
+			gfx.CurrentSprites.Batch.Draw(globeTex, new Vector2(186+x, y+(int)(Math.Cos(bobValue + phaseOffset2) * fullOffset)), Color.White);
 
 			Color textCol = Color.White;
 			int subY = -3;
 			// Negative lives are shown as 0.
 			int printedLivesLeft = (livesLeft>0) ? livesLeft : 0;
 
-			gfx.CurrentSprites.Batch.DrawString(fontOsd,printedLivesLeft.ToString(), new Vector2(156+x, y+subY+(int)(Math.Cos(bobValue + faseOffset3) * fullOffset)), textCol);				// lives left 
+			gfx.CurrentSprites.Batch.DrawString(fontOsd,printedLivesLeft.ToString(), new Vector2(156+x, y+subY+(int)(Math.Cos(bobValue + phaseOffset3) * fullOffset)), textCol);				// lives left 
 			// Integer division truncates, e.g. 759 * 100 / 1520 gives 49.
 			string progressInPercent = string.Format("{0:0}%", progress * 100 / progressMax); // sets progress to %
-			gfx.CurrentSprites.Batch.DrawString(fontOsd, progressInPercent, new Vector2(213+x, y+subY+(int)(Math.Cos(bobValue + faseOffset4) * fullOffset)), textCol);				// progress 
+			gfx.CurrentSprites.Batch.DrawString(fontOsd, progressInPercent, new Vector2(213+x, y+subY+(int)(Math.Cos(bobValue + phaseOffset4) * fullOffset)), textCol);				// progress 
 
 			Vector2 strSize = fontOsd.MeasureString(level.Plans.DisplayName);
 			// Right-aligned to x 430.
-			gfx.CurrentSprites.Batch.DrawString(fontOsd,level.Plans.DisplayName, new Vector2(430f-strSize.X, y+subY+(int)(Math.Cos(bobValue + faseOffset5) * fullOffset)), textCol);			// level name
+			gfx.CurrentSprites.Batch.DrawString(fontOsd,level.Plans.DisplayName, new Vector2(430f-strSize.X, y+subY+(int)(Math.Cos(bobValue + phaseOffset5) * fullOffset)), textCol);			// level name
 		}
 
 		public SingleHighScoreEntry GetRecentScore(bool isGlared, bool isWiggled, bool isSpedUp, bool isChameleon) {

@@ -21,7 +21,7 @@ namespace IxviLix.Gameplay
         Texture2D myTex;
         Texture2D tex2;
         Texture2D osdTex;
-        Texture2D newTex;
+        Texture2D tilesetTex;
         Plans.LevelPlan courseData;
 
         public int CameraProgress
@@ -50,7 +50,7 @@ namespace IxviLix.Gameplay
             tex2 = assets.Tex("debug/16x16floor");
             osdTex = assets.Tex("map/test");
             debugFont = assets.Font("debug");
-            newTex = courseData.Tileset.Tex;
+            tilesetTex = courseData.Tileset.Tex;
             // Every lane gets the same tint. An idx outside 0 to 2 leaves worldTint at the default
             // Color.
             switch (idx)
@@ -82,7 +82,7 @@ namespace IxviLix.Gameplay
         public void Render(Gfx.Data gfx, Gfx.AnimatedTileset tileset)
         {
             var target = gfx.CurrentTarget;
-            if (courseData.Debug_isTestMode == false)
+            if (!courseData.Debug_isTestMode)
             {
                 for (int l = 0; l < RiverData.RenderLayerPlans.Length; l++)
                 {
@@ -99,7 +99,7 @@ namespace IxviLix.Gameplay
             {
                 // Test mode draws collision rows CollY and CollY + 1, moved down by KittenY -
                 // CollY rows to line up with the kitten. The null tileset means no animation.
-                RenderLayer3(gfx, null, RiverData.CollTiles, kitten.CameraProgress, RiverData.Length, RiverData.CollY, RiverData.CollY + 2, (RiverData.KittenY - RiverData.CollY));
+                RenderCollisionTiles(gfx, null, RiverData.CollTiles, kitten.CameraProgress, RiverData.Length, RiverData.CollY, RiverData.CollY + 2, (RiverData.KittenY - RiverData.CollY));
                 for (int n = 0; n < RiverData.Length; n += 5)
                 {
                     // A column label every 5 tiles, placed two rows below the kitten row and
@@ -118,7 +118,7 @@ namespace IxviLix.Gameplay
             }
         }
 
-        void RenderLayer3(Gfx.Data gfx, Gfx.AnimatedTileset tileset, string[] tiles, int scroll, int sizeX, int startY, int endY, int add)
+        void RenderCollisionTiles(Gfx.Data gfx, Gfx.AnimatedTileset tileset, string[] tiles, int scroll, int sizeX, int startY, int endY, int add)
         {
             var rect = new Rectangle(0, 0, 16, 16);
             // Scroll is in pixels. Scroll 37 gives tile 2 and offset 5, so the first column is
@@ -136,19 +136,19 @@ namespace IxviLix.Gameplay
                     rect.Y = (startY + add) * 16;
                     for (int y = startY; y < endY; y++)
                     {
-                        int char1 = tiles[y][xx];
+                        int tile = tiles[y][xx];
                         // Characters up to 32 are empty. Others map to tile index character - 34.
-                        if (char1 > 32)
+                        if (tile > 32)
                         {
-                            char1 -= 34;
+                            tile -= 34;
                             if (tileset != null)
                             {
                                 // The animated tileset replaces the base index with its current
                                 // frame.
-                                char1 = tileset.GetAnimatedTile(char1);
+                                tile = tileset.GetAnimatedTile(tile);
                             }
-                            var texRect = Plans.RenderLayerPlan.GetTileRect(newTex, char1);
-                            gfx.CurrentSprites.Batch.Draw(newTex, rect, texRect, Color.White);
+                            var texRect = Plans.RenderLayerPlan.GetTileRect(tilesetTex, tile);
+                            gfx.CurrentSprites.Batch.Draw(tilesetTex, rect, texRect, Color.White);
                         }
                         rect.Y += 16;
                     }
@@ -157,7 +157,7 @@ namespace IxviLix.Gameplay
             }
         }
 
-        void RenderLayer2(Gfx.Data gfx, Gfx.AnimatedTileset tileset, byte[][] tiles, int scroll, int sizeX, int startY, int endY, int add)
+        void RenderTiles(Gfx.Data gfx, Gfx.AnimatedTileset tileset, byte[][] tiles, int scroll, int sizeX, int startY, int endY, int add)
         {
             var rect = new Rectangle(0, 0, 16, 16);
             int scrollTile = scroll / 16;
@@ -171,16 +171,16 @@ namespace IxviLix.Gameplay
                     rect.Y = (startY + add) * 16;
                     for (int y = startY; y < endY; y++)
                     {
-                        int char1 = tiles[y][xx];
+                        int tile = tiles[y][xx];
                         // Values 0 and 1 are empty cells.
-                        if (char1 > 1)
+                        if (tile > 1)
                         {
                             if (tileset != null)
                             {
-                                char1 = tileset.GetAnimatedTile(char1);
+                                tile = tileset.GetAnimatedTile(tile);
                             }
-                            var texRect = Plans.RenderLayerPlan.GetTileRect(newTex, char1);
-                            gfx.CurrentSprites.Batch.Draw(newTex, rect, texRect, Color.White);
+                            var texRect = Plans.RenderLayerPlan.GetTileRect(tilesetTex, tile);
+                            gfx.CurrentSprites.Batch.Draw(tilesetTex, rect, texRect, Color.White);
                         }
                         rect.Y += 16;
                     }
@@ -191,7 +191,7 @@ namespace IxviLix.Gameplay
 
         void RenderLayer(Gfx.Data gfx, Gfx.AnimatedTileset tileset, Plans.RenderLayerPlan layer, int scroll)
         {
-            RenderLayer2(gfx, tileset, layer.Tiles, scroll, layer.size.X, layer.StartY, layer.EndY, 0);
+            RenderTiles(gfx, tileset, layer.Tiles, scroll, layer.size.X, layer.StartY, layer.EndY, 0);
         }
 
         public void GoBackToCheckpoint()

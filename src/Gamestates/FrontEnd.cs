@@ -77,10 +77,10 @@ namespace IxviLix.Gamestates
 			CreateMenus(options, gfx, assets, levels, game);
 			state = States.Normal;
 
-			// Index 12 is the first level after the twelve playable stages (indices 0 to 11 in
-			// NewChooseLevel), so the list must hold at least thirteen levels or this throws
-			// ArgumentOutOfRangeException.
-			backgroundLevel = levels[12];
+			// Index levelTotal (12) is the first level after the twelve playable stages (indices 0
+			// to 11 in NewChooseLevel), so the list must hold at least thirteen levels or this
+			// throws ArgumentOutOfRangeException.
+			backgroundLevel = levels[Engine.LoadSaveMngr.levelTotal];
 			horizonTex = assets.Tex(backgroundLevel.Plans.HorizonName);
 
 			CreateBgStuff(gfx);
@@ -119,7 +119,7 @@ namespace IxviLix.Gamestates
 		/// </summary>
 		public void InitFromLevel(Gameplay.Level recentLevel, Gameplay.SingleHighScoreEntry recentScore)
 		{
-			string decentFrontEndMenu = "choose_level";
+			string levelMenu = "choose_level";
 
 			// A return of -1 means the score did not make the table; any other value is the slot
 			// it took.
@@ -141,9 +141,9 @@ namespace IxviLix.Gamestates
 
 			// The selection is read before OpenMenuInstantly and written back after it, so the
 			// cursor stays on the stage just played even if opening resets the dialog.
-			string recentMenuEntry = dialogMngr.Dialogs[decentFrontEndMenu].GetSelected();
-			dialogMngr.OpenMenuInstantly(decentFrontEndMenu);
-			dialogMngr.Dialogs[decentFrontEndMenu].SetSelected(recentMenuEntry);
+			string recentMenuEntry = dialogMngr.Dialogs[levelMenu].GetSelected();
+			dialogMngr.OpenMenuInstantly(levelMenu);
+			dialogMngr.Dialogs[levelMenu].SetSelected(recentMenuEntry);
 
 			// A save is made only when something changed, either a new record or dirty options, to
 			// avoid needless storage writes.
@@ -176,10 +176,9 @@ namespace IxviLix.Gamestates
 							isMainPlayerSelected = true;
 						}
 						break;
-					// Waits here over as many frames as it takes the storage picker to finish; the
-					// cast assumes saveDevice is an EasyStorage SaveDevice.
+					// Waits here over as many frames as it takes the storage picker to finish.
 					case States.Storage_Choosing:
-						if ((game.BelrenexFile.saveDevice != null) && (((EasyStorage.SaveDevice)game.BelrenexFile.saveDevice).HasValidStorageDevice))
+						if ((game.BelrenexFile.saveDevice != null) && (game.BelrenexFile.saveDevice.HasValidStorageDevice))
 						{
 							state = States.Storage_Chosen;
 						}
@@ -370,7 +369,7 @@ namespace IxviLix.Gamestates
 
 		private void NewTitle(Data.Options options, Gfx.Assets assets)
 		{
-			int bumpyBumpTime = 300;
+			int width = 300;
 
 			int itemCount = 4;
 
@@ -388,27 +387,27 @@ namespace IxviLix.Gamestates
 
 			title.AddControl(new Menu.Control.CogToMenu(assets, "choose_level", "icon/menuforward", 
 				(int)itemStartPos.X, (int)itemStartPos.Y, 
-				"choose_level", bumpyBumpTime, "Rescue Kittens", true, true));
+				"choose_level", width, "Rescue Kittens", true, true));
 			itemStartPos += itemSize;
 
 			title.AddControl(new Menu.Control.CogToMenu(assets, "cheats", "icon/menuforward", 
 				(int)itemStartPos.X, (int)itemStartPos.Y,
-				"cheats", bumpyBumpTime, "Silliness", false, true));
+				"cheats", width, "Silliness", false, true));
 			itemStartPos += itemSize;
 
 			title.AddControl(new Menu.Control.CogToMenu(assets, "options", "icon/menuforward", 
 				(int)itemStartPos.X, (int)itemStartPos.Y,
-				"options", bumpyBumpTime, "Options", true, true));
+				"options", width, "Options", true, true));
 			itemStartPos += itemSize;
 
 			title.AddControl(new Menu.Control.CogToMenu(assets, "credits", "icon/menuforward",
 				(int)itemStartPos.X, (int)itemStartPos.Y,
-				"credits", bumpyBumpTime, "Credits", false, true));
+				"credits", width, "Credits", false, true));
 			itemStartPos += itemSize;
 
 			title.AddControl(new Menu.Control.CogToMenu(assets, "quit", "icon/menuforward",
 				(int)itemStartPos.X, (int)itemStartPos.Y,
-				"confirm_quit", bumpyBumpTime, "Quit", true, true));
+				"confirm_quit", width, "Quit", true, true));
 			itemStartPos += itemSize;
 
 			// The LinkV order sets up and down navigation and must match the order of the entries
@@ -421,7 +420,7 @@ namespace IxviLix.Gamestates
 
 		private void NewConfirmQuit(Gfx.Assets assets, Game game)
 		{
-			int bumpyBumpTime = 300;
+			int width = 300;
 
 			int itemCount = 1;
 
@@ -433,12 +432,12 @@ namespace IxviLix.Gamestates
 
 			confirmQuit.AddControl(new Menu.Control.CogToMenu(assets, "back_away", "icon/back",
 				(int)itemStartPos.X, (int)itemStartPos.Y,
-				"title", bumpyBumpTime, "To Main Menu", true, false));
+				"title", width, "To Main Menu", true, false));
 			itemStartPos += itemSize;
 
 			confirmQuit.AddControl(new Menu.Control.CogToQuit(assets, "confirm", "icon/menuforward",
 				(int)itemStartPos.X, (int)itemStartPos.Y,
-				bumpyBumpTime, "Confirm Quit", false, game));
+				width, "Confirm Quit", false, game));
 			itemStartPos += itemSize;
 
 			confirmQuit.LinkV(new string[]{"back_away", "confirm"});
@@ -459,7 +458,7 @@ namespace IxviLix.Gamestates
 			Menu.DialogBase chooseLevel = new Menu.DialogBase(dialogMngr, "choose_level", new Menu.DialogPointerCog(assets));
 			chooseLevel.SetBack("title");
 
-			int bumpyBumpTime = 300;
+			int width = 300;
 
 			int itemCount = 5;
 
@@ -480,7 +479,7 @@ namespace IxviLix.Gamestates
 			
 			Menu.Control.CogToMenu selectBack = new Menu.Control.CogToMenu(assets, "return", "icon/back", 
 				(int)itemStartPos.X, (int)itemStartPos.Y,
-				"title", bumpyBumpTime, "To Main Menu", true, false);
+				"title", width, "To Main Menu", true, false);
 			// Leaving by the back entry or the back button both blank the scroller, so a
 			// high-score banner does not carry into a later visit.
 			selectBack.OnAccepted = new Menu.Control.Cog.Accepted(ClearHighScoreScroller);
@@ -579,7 +578,7 @@ namespace IxviLix.Gamestates
 
 		private void NewBonus(Gfx.Assets assets)
 		{
-			int bumpyBumpTime = 300;
+			int width = 300;
 
 			int itemCount = 2;
 
@@ -592,18 +591,18 @@ namespace IxviLix.Gamestates
 
 			title.AddControl(new Menu.Control.CogToMenu(assets, "return", "icon/back",
 				(int)itemStartPos.X, (int)itemStartPos.Y,
-				"title", bumpyBumpTime, "To Main Menu", true, false));
+				"title", width, "To Main Menu", true, false));
 			itemStartPos += itemSize;
 
 
 			title.AddControl(new Menu.Control.CogToMenu(assets, "cheats", "icon/menuforward",
 				(int)itemStartPos.X, (int)itemStartPos.Y,
-				"cheats", bumpyBumpTime, "Silliness", false, true));
+				"cheats", width, "Silliness", false, true));
 			itemStartPos += itemSize;
 
 			title.AddControl(new Menu.Control.CogToMenu(assets, "credits", "icon/menuforward",
 				(int)itemStartPos.X, (int)itemStartPos.Y,
-				"credits", bumpyBumpTime, "Credits", true, true));
+				"credits", width, "Credits", true, true));
 			itemStartPos += itemSize;
 
 			title.LinkV(new string[]{
@@ -613,12 +612,12 @@ namespace IxviLix.Gamestates
 
 		private void NewOptions(Data.Options options, Gfx.Assets assets, MyApp game)
 		{
-			int bumpyBumpTime = 300;
+			int width = 300;
 
 			int itemCount = 3;
 
-			Vector2 threeSize = new Vector2(0, 2 * 16);
-			Vector2 threeStartPos = new Vector2((480f - threeSize.X * itemCount) / 2f, (270f - threeSize.Y * itemCount) / 2f);
+			Vector2 itemSize = new Vector2(0, 2 * 16);
+			Vector2 itemStartPos = new Vector2((480f - itemSize.X * itemCount) / 2f, (270f - itemSize.Y * itemCount) / 2f);
 
 			Menu.DialogBase title = new Menu.DialogBase(dialogMngr, "options", new Menu.DialogPointerCog(assets));
 
@@ -626,55 +625,55 @@ namespace IxviLix.Gamestates
 			title.SetBackFunction(new Menu.DialogBase.BackFunction(AttemptSave), game);
 
 			Menu.Control.CogToMenu toMenu = new Menu.Control.CogToMenu(assets, "return", "icon/back",
-				(int)threeStartPos.X, (int)threeStartPos.Y,
-				"title", bumpyBumpTime, "To Main Menu", true, false);
+				(int)itemStartPos.X, (int)itemStartPos.Y,
+				"title", width, "To Main Menu", true, false);
 			toMenu.OnAccepted = new Menu.Control.Cog.Accepted(AttemptSave);
 			toMenu.OnAcceptedData = game;
 			title.AddControl(toMenu);
-			threeStartPos += threeSize;
+			itemStartPos += itemSize;
 
 			Menu.Control.CogMultiOptions multiOption;
 
 			multiOption = new Menu.Control.CogMultiOptions(assets, "volume", "icon/menumulti",
-				(int)threeStartPos.X, (int)threeStartPos.Y,
-				bumpyBumpTime, false, 4, "Volume 0%", "Volume 25%", "Volume 50%", "Volume 75%", "Volume 100%");
+				(int)itemStartPos.X, (int)itemStartPos.Y,
+				width, false, 4, "Volume 0%", "Volume 25%", "Volume 50%", "Volume 75%", "Volume 100%");
 			multiOption.Changed += new Menu.Control.CogMultiOptions.OnChanged(VolumeChanged);
 			multiOption.ValueRequested += new Menu.Control.CogMultiOptions.OnValueRequested(VolumeRequested);
 			multiOption.Tag = options;
 			title.AddControl(multiOption);
-			threeStartPos += threeSize;
+			itemStartPos += itemSize;
 
 			// The "Big Square Pixels" choice is offered only when the screen is not a perfect
 			// upscale, so a stored index of 2 lies outside the shorter list.
 			if (game.IsScreenResPerfectUpscale)
 			{
 				multiOption = new Menu.Control.CogMultiOptions(assets, "stretch_image", "icon/menumulti",
-					(int)threeStartPos.X, (int)threeStartPos.Y,
-					bumpyBumpTime, true, 0, "Biggest Pixels", "Tiny Square Pixels");
+					(int)itemStartPos.X, (int)itemStartPos.Y,
+					width, true, 0, "Biggest Pixels", "Tiny Square Pixels");
 			}
 			else
 			{
 				multiOption = new Menu.Control.CogMultiOptions(assets, "stretch_image", "icon/menumulti",
-					(int)threeStartPos.X, (int)threeStartPos.Y,
-					bumpyBumpTime, true, 0, "Biggest Pixels", "Tiny Square Pixels", "Big Square Pixels");
+					(int)itemStartPos.X, (int)itemStartPos.Y,
+					width, true, 0, "Biggest Pixels", "Tiny Square Pixels", "Big Square Pixels");
 			}
 				
 			multiOption.Changed += new Menu.Control.CogMultiOptions.OnChanged(PixelSizeChanged);
 			multiOption.ValueRequested += new Menu.Control.CogMultiOptions.OnValueRequested(PixelSizeRequested);
 			multiOption.Tag = options;
 			title.AddControl(multiOption);
-			threeStartPos += threeSize;
+			itemStartPos += itemSize;
 
 			Menu.Control.CogBool boolOption = new Menu.Control.CogBool(assets, "smooth_pixels", "icon/menuboolean", 
-				(int)threeStartPos.X, (int)threeStartPos.Y,
-				bumpyBumpTime, "Smooth Pixels", false,
+				(int)itemStartPos.X, (int)itemStartPos.Y,
+				width, "Smooth Pixels", false,
 				options.Bools["smooth_pixels"]);
 			// CogBool uses the multi-option delegates, with index 1 for true and 0 for false.
 			boolOption.Changed += new Menu.Control.CogMultiOptions.OnChanged(BoolOptionChanged);
 			boolOption.ValueRequested += new Menu.Control.CogMultiOptions.OnValueRequested(BoolOptionRequested);
 			boolOption.Tag = options;
 			title.AddControl(boolOption);
-			threeStartPos += threeSize;
+			itemStartPos += itemSize;
 
 			title.LinkV(new string[]{
             "return", "volume", "stretch_image", "smooth_pixels"});
@@ -735,57 +734,57 @@ namespace IxviLix.Gamestates
 
 		private void NewCheats(Data.Options options, Gfx.Assets assets)
 		{
-			int bumpyBumpTime = 300;
+			int width = 300;
 
 			int itemCount = 4;
 
-			Vector2 threeSize = new Vector2(0, 2 * 16);
-			Vector2 threeStartPos = new Vector2((480f - threeSize.X * itemCount) / 2f, (270f - threeSize.Y * itemCount) / 2f);
+			Vector2 itemSize = new Vector2(0, 2 * 16);
+			Vector2 itemStartPos = new Vector2((480f - itemSize.X * itemCount) / 2f, (270f - itemSize.Y * itemCount) / 2f);
 
 			Menu.DialogBase title = new Menu.DialogBase(dialogMngr, "cheats", new Menu.DialogPointerCog(assets));
 
 			title.SetBack("title");
 			title.AddControl(new Menu.Control.CogToMenu(assets, "return", "icon/back",
-				(int)threeStartPos.X, (int)threeStartPos.Y,
-				"title", bumpyBumpTime, "To Main Menu", true, false));
-			threeStartPos += threeSize;
+				(int)itemStartPos.X, (int)itemStartPos.Y,
+				"title", width, "To Main Menu", true, false));
+			itemStartPos += itemSize;
 
 			Menu.Control.CogCheat cheatOption;
 
 			cheatOption = new Menu.Control.CogCheat(assets, "cheat1", "icon/menuboolean",
-				(int)threeStartPos.X, (int)threeStartPos.Y,
-				bumpyBumpTime, "Bright Eyes", "Finish 4 Rescues", false, this);
+				(int)itemStartPos.X, (int)itemStartPos.Y,
+				width, "Bright Eyes", "Finish 4 Rescues", false, this);
 			// Cheat toggles share BoolOptionChanged, which writes options.Bools under the cheat
 			// name and marks options dirty; the front end itself is passed in so the toggle can
 			// reach it.
 			cheatOption.Changed += new Menu.Control.CogMultiOptions.OnChanged(BoolOptionChanged);
 			cheatOption.Tag = options;
 			title.AddControl(cheatOption);
-			threeStartPos += threeSize;
+			itemStartPos += itemSize;
 
 			cheatOption = new Menu.Control.CogCheat(assets, "cheat3", "icon/menuboolean",
-				(int)threeStartPos.X, (int)threeStartPos.Y,
-				bumpyBumpTime, "Sea Sickness", "6 Gold Medals", true, this);
+				(int)itemStartPos.X, (int)itemStartPos.Y,
+				width, "Sea Sickness", "6 Gold Medals", true, this);
 			cheatOption.Changed += new Menu.Control.CogMultiOptions.OnChanged(BoolOptionChanged);
 			cheatOption.Tag = options;
 			title.AddControl(cheatOption);
-			threeStartPos += threeSize;
+			itemStartPos += itemSize;
 
 			cheatOption = new Menu.Control.CogCheat(assets, "cheat4", "icon/menuboolean",
-				(int)threeStartPos.X, (int)threeStartPos.Y,
-				bumpyBumpTime, "Laxative", "8 Gold Medals", false, this);
+				(int)itemStartPos.X, (int)itemStartPos.Y,
+				width, "Laxative", "8 Gold Medals", false, this);
 			cheatOption.Changed += new Menu.Control.CogMultiOptions.OnChanged(BoolOptionChanged);
 			cheatOption.Tag = options;
 			title.AddControl(cheatOption);
-			threeStartPos += threeSize;
+			itemStartPos += itemSize;
 
 			cheatOption = new Menu.Control.CogCheat(assets, "cheat5", "icon/menuboolean",
-				(int)threeStartPos.X, (int)threeStartPos.Y,
-				bumpyBumpTime, "Rainbow", "Finish All Rescues", true, this);
+				(int)itemStartPos.X, (int)itemStartPos.Y,
+				width, "Rainbow", "Finish All Rescues", true, this);
 			cheatOption.Changed += new Menu.Control.CogMultiOptions.OnChanged(BoolOptionChanged);
 			cheatOption.Tag = options;
 			title.AddControl(cheatOption);
-			threeStartPos += threeSize;
+			itemStartPos += itemSize;
 
 			title.LinkV(new string[]{"return", "cheat1", "cheat3", "cheat4", "cheat5"});
 			title.SetSelected("return");
@@ -830,13 +829,13 @@ namespace IxviLix.Gamestates
 
 
 			int yAt = 140;
-			Vector2 threeSize = new Vector2(0, 2 * 16);
+			Vector2 itemSize = new Vector2(0, 2 * 16);
 
 			dialog.AddControl(new Menu.Control.Text(assets, "text1", "Hello there", 48, yAt, "debug"));
-			yAt += (int)threeSize.Y;
+			yAt += (int)itemSize.Y;
 
 			dialog.AddControl(new Menu.Control.Text(assets, "text2", "Hello there2", 48, yAt, "debug3"));
-			yAt += (int)threeSize.Y;
+			yAt += (int)itemSize.Y;
 
 			dialog.AddControl(new Menu.Control.Text(assets, "text3", "Hello there3", 48, yAt, "debug3"));
 

@@ -73,16 +73,16 @@ namespace IxviLix.Gamestates
             // Pressing back saves and closes, the same as choosing Continue.
             dialog.SetBackFunction(OnPressStart, game);            
 
-            var c = new CogToUnpause(assets, "return", "icon/back", (int)pos.X, (int)pos.Y, width, "Continue Rescue", true, this);
-            c.OnAccepted = AttemptSave;
-            c.OnAcceptedData = game;
-            dialog.AddControl(c);
+            var continueCog = new CogToUnpause(assets, "return", "icon/back", (int)pos.X, (int)pos.Y, width, "Continue Rescue", true, this);
+            continueCog.OnAccepted = AttemptSave;
+            continueCog.OnAcceptedData = game;
+            dialog.AddControl(continueCog);
             pos += dim;
 
-            var c2 = new CogRestartLevel(assets, "restart", "icon/menuforward", (int)pos.X, (int)pos.Y, width, "Restart Level", false, this);
-            c2.OnAccepted = AttemptSave;
-            c2.OnAcceptedData = game;
-            dialog.AddControl(c2);
+            var restartCog = new CogRestartLevel(assets, "restart", "icon/menuforward", (int)pos.X, (int)pos.Y, width, "Restart Level", false, this);
+            restartCog.OnAccepted = AttemptSave;
+            restartCog.OnAcceptedData = game;
+            dialog.AddControl(restartCog);
             pos += dim;
 
             // The chosen index 0–4 is stored and also passed unchanged to GlobalVolume.
@@ -126,15 +126,15 @@ namespace IxviLix.Gamestates
 
         private int VolumeRequested(CogMultiOptions sender)
         {
-            var tags = (Options)sender.Tag;
-            return tags.Ints[sender.Name];
+            var options = (Options)sender.Tag;
+            return options.Ints[sender.Name];
         }
 
         private bool VolumeChanged(CogMultiOptions sender, int requestedIdx, string[] optionTexts)
         {
-            Options tags = (Options)sender.Tag;
-            tags.Ints[sender.Name] = requestedIdx;
-            tags.IsDirty = true;
+            Options options = (Options)sender.Tag;
+            options.Ints[sender.Name] = requestedIdx;
+            options.IsDirty = true;
 
             audio.GlobalVolume = requestedIdx;
 
@@ -143,30 +143,30 @@ namespace IxviLix.Gamestates
 
         private int PixelSizeRequested(CogMultiOptions sender)
         {
-            Options tags = (Options)sender.Tag;
-            return tags.Ints[sender.Name];
+            Options options = (Options)sender.Tag;
+            return options.Ints[sender.Name];
         }
 
         private bool PixelSizeChanged(CogMultiOptions sender, int requestedIdx, string[] optionTexts)
         {
-            Options tags = (Options)sender.Tag;
-            tags.Ints[sender.Name] = requestedIdx;
-            tags.IsDirty = true;
+            Options options = (Options)sender.Tag;
+            options.Ints[sender.Name] = requestedIdx;
+            options.IsDirty = true;
             return true;
         }
 
         private int BoolOptionRequested(CogMultiOptions sender)
         {
-            var tags = (Options)sender.Tag;
+            var options = (Options)sender.Tag;
             // Bool options map to index 1 for true and 0 for false.
-            return (tags.Bools[sender.Name]) ? 1 : 0;
+            return (options.Bools[sender.Name]) ? 1 : 0;
         }
 
         private bool BoolOptionChanged(CogMultiOptions sender, int requestedIdx, string[] optionTexts)
         {
-            var tags = (Options)sender.Tag;
-            tags.Bools[sender.Name] = requestedIdx == 1;
-            tags.IsDirty = true;
+            var options = (Options)sender.Tag;
+            options.Bools[sender.Name] = requestedIdx == 1;
+            options.IsDirty = true;
             return true;
         }
 
@@ -239,7 +239,7 @@ namespace IxviLix.Gamestates
             if (state == States.Open)
             {
                 // Start only closes the menu once the dialog is fully open.
-                if(update.Input.Main.IsPressed(UserInput.Inputs.Start) && dialogMngr.isFullyOpen("options"))
+                if(update.Input.Main.IsPressed(UserInput.Inputs.Start) && dialogMngr.IsFullyOpen("options"))
                 {
                     Hide();
                 }
@@ -300,9 +300,9 @@ namespace IxviLix.Gamestates
 
             // When the count is exactly 1, this ends and restarts the batch so the vignette is
             // submitted before the dialogs. CurrentSprites must not be null here.
-            Sprites backupspr = gfx.CurrentSprites;
-            backupspr.Use(false);
-            backupspr.Use(true);
+            Sprites sprites = gfx.CurrentSprites;
+            sprites.Use(false);
+            sprites.Use(true);
             
             dialogMngr.Render(gfx);
 

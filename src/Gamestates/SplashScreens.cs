@@ -98,7 +98,7 @@ namespace IxviLix.Gamestates
 
 							// Skipping, or the 240-frame timeout, only counts once the curtains
 							// are fully open.
-							if (stateMngr.StageCurtains.IsVisible == false && (inputted || stateTimer > 240))
+							if (!stateMngr.StageCurtains.IsVisible && (inputted || stateTimer > 240))
 							{
 								stateMngr.StageCurtains.Close();
 								state = States.Outro;

@@ -173,8 +173,7 @@ namespace IxviLix.Gamestates
 		{
 			progress += offset;
 			progress = (int)MathHelper.Clamp(progress, 0, maxProgress);
-			Point p = Lerp.CalcP(-texCurtains.Width, y, 0, y, progress, maxProgress);
-			return p;
+			return Lerp.CalcP(-texCurtains.Width, y, 0, y, progress, maxProgress);
 		}
 	}
 }

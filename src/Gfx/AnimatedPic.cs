@@ -24,12 +24,12 @@ namespace IxviLix.Gfx {
 
 		public bool IsOnScreen {
 			get {
-				return (state == States.Off ? false : true);
+				return state != States.Off;
 			}
 		}
 		public bool IsFullyOnScreen {
 			get {
-				return (state == States.On ? true : false);
+				return state == States.On;
 			}
 		}
 

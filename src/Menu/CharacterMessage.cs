@@ -102,8 +102,6 @@ namespace IxviLix.Menu
 			}
 
 			this.tex = assets.Tex(texName);
-
-			this.tex = assets.Tex(texName);
 			int h = tex.Height;
 			// Puts the character's bottom-right corner at (450, 270), whatever the texture size.
 			Vector2 onPos = new Vector2(450 - tex.Width, 270 - h);

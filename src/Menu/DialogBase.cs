@@ -247,7 +247,7 @@ namespace IxviLix.Menu
                 case States.Opening:
                     {
                         // Opening ends only once the manager reports this dialog fully open.
-                        if (DialogMngr.isFullyOpen(Name))
+                        if (DialogMngr.IsFullyOpen(Name))
                             State = States.Open;
                         break;
                     }

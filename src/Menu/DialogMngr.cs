@@ -135,7 +135,7 @@ namespace IxviLix.Menu
 
 			kittenBob += 0.08f;
 			// Wraps the phase into [0, 2π) so the float keeps its precision.
-			while (kittenBob >= Math.PI * 2) {
+			while (kittenBob >= MathHelper.TwoPi) {
 				kittenBob -= MathHelper.TwoPi;
 			}
 		}
@@ -145,7 +145,7 @@ namespace IxviLix.Menu
 			return currentDialog.Name == name && state == States.DialogClosed;
 		}
 
-		public bool isFullyOpen(string name)
+		public bool IsFullyOpen(string name)
 		{
 			return currentDialog.Name == name && state == States.DialogOpen;
 		}
@@ -277,7 +277,7 @@ namespace IxviLix.Menu
 						break;
 				}
 
-				int animOrgYOff = (int)tex.Height;
+				int animOrgYOff = tex.Height;
 				Vector2 Start = new Vector2(30 + i * 70, 270 - tex.Height + i * 2);
 				Vector2 WeightA = new Vector2(Start.X - 60, Start.Y + animOrgYOff);
 				Vector2 WeightB = WeightA + new Vector2(0, 0);

@@ -170,7 +170,7 @@ namespace IxviLix.Menu
                     {
                         // Every second cog is offset by 19 degrees and turned the other way
                         // (thisRot flips sign) so neighbours look meshed.
-                        float rotAdjust = firstCog ? 0.0f : (float)Microsoft.Xna.Framework.MathHelper.ToRadians(19);
+                        float rotAdjust = firstCog ? 0.0f : Microsoft.Xna.Framework.MathHelper.ToRadians(19);
                         IxviLix.Utils.Spr.Do(gfx, tex, x, y, Microsoft.Xna.Framework.Color.White, thisRot + rotAdjust);
                         thisRot = -thisRot;
                         x += toTargetCogX;
@@ -195,7 +195,7 @@ namespace IxviLix.Menu
                 isFromLeft = cog.IsIconLeft;
                 // Starts the spin matched to the target cog's own rotation plus the 19-degree mesh
                 // offset.
-                rot = -cog.Rotation + (float)Microsoft.Xna.Framework.MathHelper.ToRadians(19);
+                rot = -cog.Rotation + Microsoft.Xna.Framework.MathHelper.ToRadians(19);
             }
             else
             {

@@ -79,7 +79,7 @@ namespace IxviLix.Menu
             }
             // Reset leaves the count at -1; Render draws nothing until Set sets it back to 0 and
             // parses.
-            this.chunkCount = 0 - 1;
+            this.chunkCount = -1;
         }
 
 
@@ -98,7 +98,7 @@ namespace IxviLix.Menu
                     case TextWindowChunk.Types.Colour:
                         // The colour tag "ori" returns to the colour passed to Render; others keep
                         // the caller's alpha so fades still apply.
-                        if (chunks[i].Debug_string == "ori")
+                        if (chunks[i].Text == "ori")
                         {
                             lastColor = color;
                         }
@@ -109,7 +109,7 @@ namespace IxviLix.Menu
                         }
                         break;
                     case TextWindowChunk.Types.String:
-                        gfx.CurrentSprites.Batch.DrawString(font, chunks[i].Debug_string, new Vector2(chunks[i].Bounds.X, chunks[i].Bounds.Y), lastColor);
+                        gfx.CurrentSprites.Batch.DrawString(font, chunks[i].Text, new Vector2(chunks[i].Bounds.X, chunks[i].Bounds.Y), lastColor);
                         break;
                     default:
                         break;
@@ -155,7 +155,7 @@ namespace IxviLix.Menu
                                 chunks[this.chunkCount].Type = TextWindowChunk.Types.String;
                                 chunks[this.chunkCount].StartIdx = chunkStart;
                                 chunks[this.chunkCount].EndIdx = iter;
-                                chunks[this.chunkCount].Debug_calcString(this.text);
+                                chunks[this.chunkCount].CalcText(this.text);
                                 this.chunkCount++;
                                 this.scanMode = TextWindowChunk.Types.None;
                                 chunkStart = iter;
@@ -167,7 +167,7 @@ namespace IxviLix.Menu
                         chunks[this.chunkCount].Type = TextWindowChunk.Types.Icon;
                         chunks[this.chunkCount].StartIdx = chunkStart;
                         chunks[this.chunkCount].EndIdx = iter;
-                        chunks[this.chunkCount].Debug_calcString(this.text);
+                        chunks[this.chunkCount].CalcText(this.text);
                         this.chunkCount++;
                         this.scanMode = TextWindowChunk.Types.None;
                         iter++;
@@ -178,7 +178,7 @@ namespace IxviLix.Menu
                         chunks[this.chunkCount].Type = TextWindowChunk.Types.Colour;
                         chunks[this.chunkCount].StartIdx = chunkStart;
                         chunks[this.chunkCount].EndIdx = iter;
-                        chunks[this.chunkCount].Debug_calcString(this.text);
+                        chunks[this.chunkCount].CalcText(this.text);
                         this.chunkCount++;
                         this.scanMode = TextWindowChunk.Types.None;
                         iter++;
@@ -193,7 +193,7 @@ namespace IxviLix.Menu
                     chunks[this.chunkCount].Type = TextWindowChunk.Types.Space;
                     chunks[this.chunkCount].StartIdx = chunkStart;
                     chunks[this.chunkCount].EndIdx = iter;
-                    chunks[this.chunkCount].Debug_calcString(this.text);
+                    chunks[this.chunkCount].CalcText(this.text);
                     this.chunkCount++;
                     this.scanMode = TextWindowChunk.Types.None;
                     iter++;
@@ -207,7 +207,7 @@ namespace IxviLix.Menu
                         chunks[this.chunkCount].Type = TextWindowChunk.Types.NewLine;
                         chunks[this.chunkCount].StartIdx = chunkStart;
                         chunks[this.chunkCount].EndIdx = iter;
-                        chunks[this.chunkCount].Debug_calcString(this.text);
+                        chunks[this.chunkCount].CalcText(this.text);
                         this.chunkCount++;
                         // The newline chunk starts at chunkStart and ends after the '\n'; the
                         // start moves on by only one.
@@ -246,7 +246,7 @@ namespace IxviLix.Menu
                 chunks[this.chunkCount].Type = TextWindowChunk.Types.String;
                 chunks[this.chunkCount].StartIdx = chunkStart;
                 chunks[this.chunkCount].EndIdx = iter;
-                chunks[this.chunkCount].Debug_calcString(this.text);
+                chunks[this.chunkCount].CalcText(this.text);
                 this.chunkCount++;
                 this.scanMode = TextWindowChunk.Types.None;
                 chunkStart = iter;
@@ -268,11 +268,11 @@ namespace IxviLix.Menu
                         chunks[i].Bounds = new Rectangle(0, 0, this.spaceSize.X, this.spaceSize.Y);
                         break;
                     case TextWindowChunk.Types.String:
-                        Vector2 size = font.MeasureString(chunks[i].Debug_string);
+                        Vector2 size = font.MeasureString(chunks[i].Text);
                         chunks[i].Bounds = new Rectangle(0, 0, (int)size.X, (int)size.Y);
                         break;
                     case TextWindowChunk.Types.Icon:
-                        Texture2D tex = assets.Tex(chunks[i].Debug_string);
+                        Texture2D tex = assets.Tex(chunks[i].Text);
                         chunks[i].Bounds = new Rectangle(0, 0, tex.Width, tex.Height);
                         chunks[i].Tex = tex;
                         break;

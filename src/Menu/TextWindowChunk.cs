@@ -24,7 +24,7 @@ namespace IxviLix.Menu
         public int StartIdx;
         public int EndIdx;
 
-        public string Debug_string;
+        public string Text;
 
         public Rectangle Bounds;
         public Texture2D Tex;
@@ -36,24 +36,24 @@ namespace IxviLix.Menu
             Type = Types.None;
             StartIdx = -1;
             EndIdx = -1;
-            Debug_string = string.Empty;
+            Text = string.Empty;
             Tex = null;
             Bounds = default(Rectangle);
             Color = Color.Magenta;
         }
 
-        public void Debug_calcString(string text)
+        public void CalcText(string text)
         {
             // EndIdx is exclusive. StartIdx 3 and EndIdx 6 give the three characters at 3 to 5.
             // This throws while the indices are still -1 from Reset.
-            Debug_string = text.Substring(StartIdx, EndIdx - StartIdx);
+            Text = text.Substring(StartIdx, EndIdx - StartIdx);
         }
 
         public void SetColour()
         {
-            // Debug_calcString must run first, because the colour is chosen from the tag text.
+            // CalcText must run first, because the colour is chosen from the tag text.
             // Unknown tags get the same colour as "ori".
-            switch(Debug_string)
+            switch(Text)
             {
                 case "ori": Color = Color.Transparent; break;
                 case "red": Color = Color.Red; break;

@@ -35,8 +35,7 @@ namespace IxviLix.Plans
 			// Indices start at 1; with a 64-pixel sheet (4 per row), idx 6 gives the rectangle at
 			// (16, 16).
 			idx--;
-			Rectangle r = new Rectangle(idx % tpr * 16, idx / tpr * 16, 16, 16);
-			return r;
+			return new Rectangle(idx % tpr * 16, idx / tpr * 16, 16, 16);
 		}
 	}
 }

@@ -10,7 +10,7 @@ namespace IxviLix.Plans
         public int GetColl(int x, int y)
         {
             // Rows are offset by CollY, so y is relative to the kitten row window.
-            int result = (int)CollTiles[y + CollY][x];
+            int result = CollTiles[y + CollY][x];
             // A space (32) is the empty tile 0; any other character is shifted down by 34 to its
             // tile number.
             result = result == 32 ? 0 : result - 34;

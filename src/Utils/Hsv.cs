@@ -103,7 +103,7 @@ namespace IxviLix.Utils
             res.R = (byte)Clamp((int)(R * 255f));
             res.G = (byte)Clamp((int)(G * 255f));
             res.B = (byte)Clamp((int)(B * 255f));
-            res.A = (byte)255;
+            res.A = 255;
             return res;
         }
 

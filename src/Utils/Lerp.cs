@@ -8,28 +8,24 @@ namespace IxviLix.Utils {
 		public static Point Calc(Point a, Point b, int progress, int limit) {
 			// Integer division truncates, e.g. 0 to 10 at progress 1 of 3 gives 3. Large
 			// coordinates times progress can overflow int.
-			Point c = new Point(	(b.X*progress+a.X*(limit-progress))/limit,
-															(b.Y*progress+a.Y*(limit-progress))/limit); 
-			return c;
+			return new Point(	(b.X*progress+a.X*(limit-progress))/limit,
+															(b.Y*progress+a.Y*(limit-progress))/limit);
 		}
 		public static Vector2 CalcV2(Point a, Point b, int progress, int limit) {
 			// The division is done in int before the float cast, so these results are whole
 			// numbers too.
-			Vector2 c = new Vector2((float)((b.X * progress + a.X * (limit - progress)) / limit),
+			return new Vector2((float)((b.X * progress + a.X * (limit - progress)) / limit),
 															(float)((b.Y * progress + a.Y * (limit - progress)) / limit));
-			return c;
 		}
 
 		public static Vector2 Calc(int x1, int y1, int x2, int y2, int progress, int limit) {
-			Vector2 result = new Vector2(	(float)((x2 * progress + x1 * (limit - progress)) / limit),
-																		(float)((y2 * progress + y1 * (limit - progress)) / limit)); 
-			return result;
+			return new Vector2(	(float)((x2 * progress + x1 * (limit - progress)) / limit),
+																		(float)((y2 * progress + y1 * (limit - progress)) / limit));
 		}
 
 		public static Point CalcP(int x1, int y1, int x2, int y2, int progress, int limit) {
-			Point result = new Point((x2 * progress + x1 * (limit - progress)) / limit,
+			return new Point((x2 * progress + x1 * (limit - progress)) / limit,
 															 (y2 * progress + y1 * (limit - progress)) / limit);
-			return result;
 		}
 
 		/// <summary>

@@ -20,9 +20,7 @@ namespace IxviLix.Utils
 				// Characters outside 32 to 127 become '?'.
 				replacedChars[i] = (gamerTag[i] >= 32 && gamerTag[i] <= 127) ? gamerTag[i] : '?';
 			}
-			var tag = new string(replacedChars);
-
-			return tag;
+			return new string(replacedChars);
 		}
 
 		public static void DoC(Gfx.Data gfx, SpriteFont font, string text, int x, int y, int w, Color color)

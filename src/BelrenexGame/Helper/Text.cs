@@ -22,8 +22,8 @@ namespace IxviLix.BelrenexGame.Helper
         {
             Vector2 size = font.MeasureString(text);
             // Truncated to whole pixels so text lands on pixel boundaries.
-            int xecks = (int)((xy.X) - size.X * 0.5f);
-            sprites.DrawString(font, text, new Vector2(xecks, xy.Y), color);
+            int x = (int)((xy.X) - size.X * 0.5f);
+            sprites.DrawString(font, text, new Vector2(x, xy.Y), color);
             return size.X;
         }
 
@@ -33,8 +33,8 @@ namespace IxviLix.BelrenexGame.Helper
         public static float RenderR(SpriteBatch sprites, SpriteFont font, string text, Point xy, Color color)
         {
             Vector2 size = font.MeasureString(text);
-            int xecks = (int)((xy.X) - size.X);
-            sprites.DrawString(font, text, new Vector2(xecks, xy.Y), color);
+            int x = (int)((xy.X) - size.X);
+            sprites.DrawString(font, text, new Vector2(x, xy.Y), color);
             return size.X;
         }
     }

@@ -79,9 +79,9 @@ namespace IxviLix.BelrenexGame.Mngr {
 		protected override void UnloadContent() {}
 
 		protected override void Update(GameTime gameTime) {
-			// Ticks are 100 ns, so dividing by 10,000,000 gives seconds. A 60 Hz frame gives about
-			// 0.0167.
-			MngrUpdate((gameTime.ElapsedGameTime.Ticks / (float)10000000)); 
+			// Ticks are 100 ns, so dividing by TicksPerSecond gives seconds. A 60 Hz frame gives
+			// about 0.0167.
+			MngrUpdate((gameTime.ElapsedGameTime.Ticks / (float)System.TimeSpan.TicksPerSecond)); 
 			base.Update(gameTime);
 		}
 

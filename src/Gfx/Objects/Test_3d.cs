@@ -42,7 +42,7 @@ namespace IxviLix.Gfx.Objects
                 new Vector3(0.0f, 0.0f, 0.0f), Vector3.Up);
 
             float aspectRatio = (float)GraphicsDevice.Viewport.Width /
-                (float)GraphicsDevice.Viewport.Height;
+                GraphicsDevice.Viewport.Height;
 
             projectionMatrix = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(45.0f), aspectRatio,
                 0.1f, 100.0f);
@@ -67,9 +67,9 @@ namespace IxviLix.Gfx.Objects
                 float y = (v * 270) / 512;
                 // The depth follows two full sine periods down the strip, with an amplitude of
                 // 30/512 ≈ 0.059.
-                float x = (float)Math.Sin(v * (float)Math.PI * 4.0f) * (-30) / 512;
-                pointList[i] = new VertexPositionColorTexture(new Vector3(-w, (h - y), x), color, new Vector2(0, v));
-                pointList[i+1] = new VertexPositionColorTexture(new Vector3(w, (h - y), x), color, new Vector2(1, v));
+                float z = (float)Math.Sin(v * (float)Math.PI * 4.0f) * (-30) / 512;
+                pointList[i] = new VertexPositionColorTexture(new Vector3(-w, (h - y), z), color, new Vector2(0, v));
+                pointList[i+1] = new VertexPositionColorTexture(new Vector3(w, (h - y), z), color, new Vector2(1, v));
             }
 
             vertexBuffer = new VertexBuffer(GraphicsDevice, VertexPositionColorTexture.VertexDeclaration, pointList.Length, BufferUsage.None);

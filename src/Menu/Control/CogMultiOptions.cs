@@ -47,10 +47,10 @@ namespace IxviLix.Menu.Control
                 if (IsSelected)
                 {
                     // Accept and Right both step forward; if Left is also pressed, forward wins.
-                    bool inn = update.Input.Main.IsPressed(UserInput.Inputs.MenuAccept) || update.Input.Main.IsPressed(UserInput.Inputs.MenuRight);
-                    bool outt = update.Input.Main.IsPressed(UserInput.Inputs.MenuLeft);
+                    bool isForward = update.Input.Main.IsPressed(UserInput.Inputs.MenuAccept) || update.Input.Main.IsPressed(UserInput.Inputs.MenuRight);
+                    bool isBack = update.Input.Main.IsPressed(UserInput.Inputs.MenuLeft);
                     int newVal = val;
-                    if (inn)
+                    if (isForward)
                     {
                         newVal += 1;
                         // Wraps at both ends. With a single option the value never changes, so
@@ -58,7 +58,7 @@ namespace IxviLix.Menu.Control
                         if (newVal >= optionNames.Length)
                             newVal = 0;
                     }
-                    else if (outt)
+                    else if (isBack)
                     {
                         newVal -= 1;
                         if (newVal < 0)

@@ -16,7 +16,7 @@ namespace IxviLix.Menu.Control
     public class HighScoreTable : Base
     {
         SpriteFont font;
-        SpriteFont font2;
+        SpriteFont smallFont;
         Level level;
         Level nextLevel;
 
@@ -48,7 +48,7 @@ namespace IxviLix.Menu.Control
             : base(assets, name)
         {
             font = assets.Font("debug");
-            font2 = assets.Font("debug3");
+            smallFont = assets.Font("debug3");
 
             var pos = new Vector2(168, 94);
             var pos2 = new Vector2(pos.X + 60, 270);
@@ -103,14 +103,14 @@ namespace IxviLix.Menu.Control
 
             // Swap only once the old board is fully off screen, so the queued level never pops in
             // mid slide.
-            if (animatedPic.IsOnScreen == false && nextLevel != null)
+            if (!animatedPic.IsOnScreen && nextLevel != null)
             {
                 level = nextLevel;
                 nextLevel = null;
                 isLocked = nextIsLocked;
                 nextIsLocked = false;
                 animatedPic.Show();
-                if (isLocked == true)
+                if (isLocked)
                 {
                     // Modulo by the row count wraps the rotation: with 10 rows, index 9 goes to 0.
                     lockedMsgIdx = (lockedMsgIdx + 1) % lockedMsgs.GetLength(0);
@@ -167,7 +167,7 @@ namespace IxviLix.Menu.Control
                             // Newest entry blinks white every 256 timer units and bobs over a
                             // 4-step cycle of 64 units: steps 0,1,2,3 map to 0,1,2,1, then minus 1
                             // gives -1,0,1,0.
-                            if (entry.JustSet == true)
+                            if (entry.JustSet)
                             {
                                 cMainText = ((int)(timer / 256) % 2) == 0 ? Color.White : cMainText;
                                 extraY = (int)(timer / 64) % 4;
@@ -200,8 +200,8 @@ namespace IxviLix.Menu.Control
                             {
                                 lifeString = "Got to " + entry.ProgressFarthest + "%";
                             }
-                            Txt.DoC(gfx, font2, lifeString, x + w / 2, y + extraY, w, cMainText);
-                            y += font2.LineSpacing;
+                            Txt.DoC(gfx, smallFont, lifeString, x + w / 2, y + extraY, w, cMainText);
+                            y += smallFont.LineSpacing;
                         }
                     }
                 }
@@ -254,9 +254,9 @@ namespace IxviLix.Menu.Control
 
         public override void Update(Data.Update update, bool isInputable)
         {
-            if (isInputable == true && IsSelected == true)
+            if (isInputable && IsSelected)
             {
-                if (update.Input.Main.IsPressed(Data.UserInput.Inputs.MenuAccept) == true)
+                if (update.Input.Main.IsPressed(Data.UserInput.Inputs.MenuAccept))
                 {
                     ingamePause.QuitToMainMenu();
                 }
@@ -278,9 +278,9 @@ namespace IxviLix.Menu.Control
 
         public override void Update(Data.Update update, bool isInputable)
         {
-            if (isInputable == true && IsSelected == true)
+            if (isInputable && IsSelected)
             {
-                if (update.Input.Main.IsPressed(Data.UserInput.Inputs.MenuAccept) == true)
+                if (update.Input.Main.IsPressed(Data.UserInput.Inputs.MenuAccept))
                 {
                     if (OnAccepted != null)
                     {

@@ -42,8 +42,8 @@ namespace IxviLix.Menu.Control
 			
 			// The sibling control must exist under this name and be a HighScoreEdit, or the cast
 			// throws.
-			HighScoreEdit hia = (HighScoreEdit)ParentDialog.Controls[highScoreTableControlName];
-			idx = names.IndexOf(hia.LastEnteredName);
+			HighScoreEdit highScoreEdit = (HighScoreEdit)ParentDialog.Controls[highScoreTableControlName];
+			idx = names.IndexOf(highScoreEdit.LastEnteredName);
 			// IndexOf gives -1 when the last name is null or absent, so the choice falls back to
 			// the first name.
 			if ((idx < 0) || (idx >= names.Count))
@@ -63,9 +63,9 @@ namespace IxviLix.Menu.Control
 				// Open finds it in the list.
 				if (menuInput.IsPressed(UserInput.Inputs.MenuAccept))
 				{
-					HighScoreEdit hia = (HighScoreEdit)ParentDialog.Controls[highScoreTableControlName];
-					hia.HighScoreToEdit.SetName(names[idx]);
-					hia.LastEnteredName = hia.HighScoreToEdit.NeatName;
+					HighScoreEdit highScoreEdit = (HighScoreEdit)ParentDialog.Controls[highScoreTableControlName];
+					highScoreEdit.HighScoreToEdit.SetName(names[idx]);
+					highScoreEdit.LastEnteredName = highScoreEdit.HighScoreToEdit.NeatName;
 				}
 				else if (menuInput.IsPressedOrRepeated(UserInput.Inputs.MenuRight) && idx < (names.Count - 1))
 				{
@@ -119,10 +119,10 @@ namespace IxviLix.Menu.Control
 			// Rebuilt on every Open so scores entered since then appear.
 			names.Clear();
 
-			HighScoreEdit hia = (HighScoreEdit)ParentDialog.Controls[highScoreTableControlName];
-			if (hia.LastEnteredName != null)
+			HighScoreEdit highScoreEdit = (HighScoreEdit)ParentDialog.Controls[highScoreTableControlName];
+			if (highScoreEdit.LastEnteredName != null)
 			{
-				names.Add(hia.LastEnteredName);
+				names.Add(highScoreEdit.LastEnteredName);
 			}
 
 			foreach (Level l in levels)
